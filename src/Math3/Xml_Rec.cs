@@ -1,0 +1,70 @@
+using System;
+using System.Xml;
+using System.Drawing;
+
+namespace Math3
+{
+    public class Xml_Rec
+    {
+        private const string conNode_Rectangle = "Rectangle";
+        private const string conNode_Rectangle_X = "X";
+        private const string conNode_Rectangle_Y = "Y";
+        private const string conNode_Rectangle_Width = "Width";
+        private const string conNode_Rectangle_Height = "Height";
+
+
+        /// <summary>
+        /// Builds a Rectangle element whose first child is the strTitle text node, followed by the
+        /// X, Y, Width and Height elements. The node is created in xDoc but not appended; the
+        /// caller must insert it.
+        /// </summary>
+        public static XmlNode XML_GetNode(ref XmlDocument xDoc, Rectangle rec, string strTitle)
+        {
+            XmlElement xEle = xDoc.CreateElement(conNode_Rectangle);
+            xEle.InnerText = strTitle;
+
+            XmlElement xEleX = xDoc.CreateElement(conNode_Rectangle_X);
+            xEleX.InnerText = rec.Location.X.ToString();
+            xEle.AppendChild(xEleX);
+
+            XmlElement xEleY = xDoc.CreateElement(conNode_Rectangle_Y);
+            xEleY.InnerText = rec.Location.Y.ToString();
+            xEle.AppendChild(xEleY);
+
+            XmlElement xEleW = xDoc.CreateElement(conNode_Rectangle_Width);
+            xEleW.InnerText = rec.Width.ToString();
+            xEle.AppendChild(xEleW);
+
+            XmlElement xEleH = xDoc.CreateElement(conNode_Rectangle_Height);
+            xEleH.InnerText = rec.Height.ToString();
+            xEle.AppendChild(xEleH);
+
+            return xEle;
+        }
+
+        /// <summary>
+        /// Reads by position, not by name. It skips the first child, which XML_GetNode makes the
+        /// title text, and takes the next four siblings as X, Y, Width and Height. An empty title
+        /// leaves no text node, which shifts every field.
+        /// </summary>
+        public static Rectangle Xml_Get(ref XmlNode xNode)
+        {
+            XmlNode xNodeSearch = xNode.FirstChild;
+
+            XmlNode xNode_X = xNodeSearch.NextSibling;
+            XmlNode xNode_Y = xNode_X.NextSibling;
+            XmlNode xNode_W = xNode_Y.NextSibling;
+            XmlNode xNode_H = xNode_W.NextSibling;
+
+            // Convert.ToInt32 uses the current culture, matching the ToString calls that wrote the
+            // values.
+            int intX = Convert.ToInt32(xNode_X.InnerText);
+            int intY = Convert.ToInt32(xNode_Y.InnerText);
+            int intW = Convert.ToInt32(xNode_W.InnerText);
+            int intH = Convert.ToInt32(xNode_H.InnerText);
+
+            Rectangle rec = new Rectangle(intX, intY, intW, intH);
+            return rec;
+        }
+    }//class
+}
