@@ -268,8 +268,8 @@ namespace RenneRa
                                 {
                                     if(cRead_LLData.Valid != cData.Valid)
                                     {
-                                        cData.Valid = cRead_LLData.Valid;
-                                        classALLETO_LLItem.Write(cData.Addr,ref cData);
+                                        cRead_LLData.Valid = cData.Valid;
+                                        classALLETO_LLItem.Write(ref cRead_LLData);
                                     }
                                     break;
                                 }
@@ -322,16 +322,16 @@ namespace RenneRa
             while ( (cNext != null) && ( lstWordListResults.Count < intNum_Before))
             {
                 classTraversalResult cNew = new classTraversalResult();
-                cNew.addrData = cNext.Data_Addr;
+                cNew.addrData = cNext.Valid ? cNext.Data_Addr : -1;
                 cNew.Text = cNext.key;
                 // Inserting at index 0 keeps the earlier words in ascending order while walking
-                // backwards.
-                lstWordListResults.Insert(0 , cNew);
+                // backwards; a deleted word is listed only while ShowDeletedWords.
+                if (cNext.Valid || ShowDeletedWords) lstWordListResults.Insert(0 , cNew);
                 cNext = classBTLeaf.Read(cNext.Prev);
             }
             // Add the 'hit' itself
             classTraversalResult cAdd = new classTraversalResult();
-            cAdd.addrData = cResult.Data_Addr;
+            cAdd.addrData = cResult.Valid ? cResult.Data_Addr : -1;
             cAdd.Text = cResult.key;
             lstWordListResults.Add(cAdd);
             cNext = classBTLeaf.Read(cResult.Next);
@@ -340,9 +340,9 @@ namespace RenneRa
             while ((cNext != null) && (lstWordListResults.Count < (intNum_Before + intNum_After + 1)))
             {
                 classTraversalResult cNew = new classTraversalResult();
-                cNew.addrData = cNext.Data_Addr;
+                cNew.addrData = cNext.Valid ? cNext.Data_Addr : -1;
                 cNew.Text = cNext.key;
-                lstWordListResults.Add(cNew);
+                if (cNext.Valid || ShowDeletedWords) lstWordListResults.Add(cNew);
                 cNext = classBTLeaf.Read(cNext.Next);
             }
             return lstWordListResults;
@@ -813,7 +813,7 @@ namespace RenneRa
         {
             if (fs_Tree == null)
             {
-                if (File.Exists(Filename_Tree)) fs_Tree = new FileStream(Filename_Tree, FileMode.Open);
+                if (File.Exists(formRenneRa.IOMap(Filename_Tree))) fs_Tree = new FileStream(Filename_Tree, FileMode.Open);
                 else fs_Tree = new FileStream(Filename_Tree, FileMode.Create);
             }
 

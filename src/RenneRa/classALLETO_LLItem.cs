@@ -119,7 +119,7 @@ namespace RenneRa
             semFS.WaitOne();
             if (fs == null)
             {
-                if (File.Exists(Filename_Data))
+                if (File.Exists(formRenneRa.IOMap(Filename_Data)))
                     fs = new FileStream(Filename_Data, FileMode.Open);
                 else fs = new FileStream(Filename_Data, FileMode.Create);
                 

@@ -358,7 +358,7 @@ namespace RenneRa
             // Clearing the list leaves both tree roots in place, so a second Load adds to the old
             // trees and skips keys that are already there.
             lstTips.Clear();
-            if (System.IO.File.Exists(Tip_ListFilename))
+            if (System.IO.File.Exists(formRenneRa.IOMap(Tip_ListFilename)))
             {
                 string strTips = System.IO.File.ReadAllText(Tip_ListFilename);
                 char[] chrDelimiter = { chrDelimiter_Tip };

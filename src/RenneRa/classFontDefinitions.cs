@@ -73,41 +73,41 @@ namespace RenneRa
             for (int i = 0; i < intTab_Num; i++)
                 intTabs[i] = (i) * intTabSize;
 
-            cRtxFont[(int)enuDefinitionContentType.DefinitionHeadWord] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 12, FontStyle.Regular), intIndent = intTabs[0] };
-            cRtxFont[(int)enuDefinitionContentType.DefinitionHeadWord_Highlighted] = new classRTX.classRTX_FontInfo() { clrFore = Color.DarkGreen, fnt = new Font(strFontFamily, 14, FontStyle.Bold | FontStyle.Underline), intIndent = intTabs[0] };
-            cRtxFont[(int)enuDefinitionContentType.DefinitionHeadWordType] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Bold), intIndent = intTabs[0] };
-            cRtxFont[(int)enuDefinitionContentType.Definition_Area] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 14, FontStyle.Regular), intIndent = intTabs[0] };
-            cRtxFont[(int)enuDefinitionContentType.DefinitionHead_FadaSinistra] = new classRTX.classRTX_FontInfo() { clrFore = clrWordHead, fnt = new Font(strFontFamily, 12, FontStyle.Bold), intIndent = intTabs[0] };
+            cRtxFont[(int)enuDefinitionContentType.InformativeTag] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 12, FontStyle.Regular), intIndent = intTabs[0] };
+            cRtxFont[(int)enuDefinitionContentType.SimilarWordsList] = new classRTX.classRTX_FontInfo() { clrFore = Color.DarkGreen, fnt = new Font(strFontFamily, 14, FontStyle.Bold | FontStyle.Underline), intIndent = intTabs[0] };
+            cRtxFont[(int)enuDefinitionContentType.SimilarWord] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Bold), intIndent = intTabs[0] };
+            cRtxFont[(int)enuDefinitionContentType.ExactMatches] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 14, FontStyle.Regular), intIndent = intTabs[0] };
+            cRtxFont[(int)enuDefinitionContentType.WordEntry_Heading] = new classRTX.classRTX_FontInfo() { clrFore = clrWordHead, fnt = new Font(strFontFamily, 12, FontStyle.Bold), intIndent = intTabs[0] };
             // SuperScript takes a smaller size and a raised character offset, so the text sits
             // above the line.
-            cRtxFont[(int)enuDefinitionContentType.SuperScript] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 7, FontStyle.Regular), intIndent = intTabs[0], SelectionCharOffset = 10 };
-            cRtxFont[(int)enuDefinitionContentType.Definition_Numeral] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 12, FontStyle.Bold), intIndent = intTabs[1], SelectionCharOffset = 10 };
+            cRtxFont[(int)enuDefinitionContentType.WordEntry_Definition] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 7, FontStyle.Regular), intIndent = intTabs[0], SelectionCharOffset = 10 };
+            cRtxFont[(int)enuDefinitionContentType.WordEntry_Definition_Numeral] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 12, FontStyle.Bold), intIndent = intTabs[1], SelectionCharOffset = 10 };
             // Lettered definitions indent to the numeral tab stop (10) and single letters to the
             // lettered stop (20), nesting one level per tab.
-            cRtxFont[(int)enuDefinitionContentType.Definition_Lettered] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 11, FontStyle.Bold), intIndent = Tab_DefinitionNumeral };
-            cRtxFont[(int)enuDefinitionContentType.Definition_Letter]     = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 11, FontStyle.Bold), intIndent = Tab_DefinitionLettered };
-            cRtxFont[(int)enuDefinitionContentType.Definition_Unordered] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Regular), intIndent = intTabs[1] };
-            cRtxFont[(int)enuDefinitionContentType.SuperScript_Numeral_False] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 12, FontStyle.Bold), intIndent = intTabs[3] };
+            cRtxFont[(int)enuDefinitionContentType.WordEntry_Definition_Lettered] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 11, FontStyle.Bold), intIndent = Tab_DefinitionNumeral };
+            cRtxFont[(int)enuDefinitionContentType.WordEntry_Numeral]     = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 11, FontStyle.Bold), intIndent = Tab_DefinitionLettered };
+            cRtxFont[(int)enuDefinitionContentType.WordEntry_LetteredExamples_Heading] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Regular), intIndent = intTabs[1] };
+            cRtxFont[(int)enuDefinitionContentType.SubEntry] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 12, FontStyle.Bold), intIndent = intTabs[3] };
 
-            cRtxFont[(int)enuDefinitionContentType.SuperScript_Letter_False] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Bold), intIndent = intTabs[3] };
-            cRtxFont[(int)enuDefinitionContentType.Definition_Example] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Regular), intIndent = intTabs[6] };
-            cRtxFont[(int)enuDefinitionContentType.WordSeparator] = new classRTX.classRTX_FontInfo() { clrFore = Color.DarkOrchid, fnt = new Font(strFontFamily, 14, FontStyle.Bold | FontStyle.Underline), intIndent = intTabs[0] };
+            cRtxFont[(int)enuDefinitionContentType.Example_IrishSentence] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Bold), intIndent = intTabs[3] };
+            cRtxFont[(int)enuDefinitionContentType.Example_EnglishSentence] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Regular), intIndent = intTabs[6] };
+            cRtxFont[(int)enuDefinitionContentType.RelatedMatches] = new classRTX.classRTX_FontInfo() { clrFore = Color.DarkOrchid, fnt = new Font(strFontFamily, 14, FontStyle.Bold | FontStyle.Underline), intIndent = intTabs[0] };
             // Slots with no intIndent set keep whatever default classRTX_FontInfo gives.
-            cRtxFont[(int)enuDefinitionContentType.Topography] = new classRTX.classRTX_FontInfo() { clrFore = Color.Green, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
-            cRtxFont[(int)enuDefinitionContentType.DefinitionTip] = new classRTX.classRTX_FontInfo() { clrFore = clrTip, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
-            cRtxFont[(int)enuDefinitionContentType.Definition_SeeDefinition] = new classRTX.classRTX_FontInfo() { clrFore = Color.DarkOrange, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
-            cRtxFont[(int)enuDefinitionContentType.Definition_ExampleTranslation_Irish] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
-            cRtxFont[(int)enuDefinitionContentType.Definition_ExampleTranslation_Irish_Parenthesis] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
-            cRtxFont[(int)enuDefinitionContentType.Spelling_or_Part_of_Speech] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Bold) };
-            cRtxFont[(int)enuDefinitionContentType.Definition_Example_Irish] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
-            cRtxFont[(int)enuDefinitionContentType.Dialect__ElementOfExample_Irish] = new classRTX.classRTX_FontInfo() { clrFore = Color.LightSeaGreen, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
-            cRtxFont[(int)enuDefinitionContentType.SubDialect__ElementOfExample_Irish] = new classRTX.classRTX_FontInfo() { clrFore = Color.MediumOrchid, fnt = new Font(strFontFamily, 10, FontStyle.Italic), intIndent = intTabs[2] };
-            cRtxFont[(int)enuDefinitionContentType.Definition_ExampleTranslation_Irish_MutationSymbol] = new classRTX.classRTX_FontInfo() { clrFore = Color.LightSeaGreen, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
-            cRtxFont[(int)enuDefinitionContentType.Definition_ExampleSeparator_Irish] = new classRTX.classRTX_FontInfo() { clrFore = Color.Blue, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
-            cRtxFont[(int)enuDefinitionContentType.Definition_Note] = new classRTX.classRTX_FontInfo() { clrFore = Color.Red, fnt = new Font(strFontFamily, 10, FontStyle.Regular), intIndent = Tab_DefinitionLettered };
-            cRtxFont[(int)enuDefinitionContentType.Definition_ID] = new classRTX.classRTX_FontInfo() { clrFore = Color.DarkBlue, fnt = new Font(strFontFamily, 12, FontStyle.Bold) };
-            cRtxFont[(int)enuDefinitionContentType.Debug] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 8, FontStyle.Regular) };
-            cRtxFont[(int)enuDefinitionContentType.Regex_Debug] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 8, FontStyle.Regular) };
+            cRtxFont[(int)enuDefinitionContentType.SameAsPrevious] = new classRTX.classRTX_FontInfo() { clrFore = Color.Green, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
+            cRtxFont[(int)enuDefinitionContentType.Tip] = new classRTX.classRTX_FontInfo() { clrFore = clrTip, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
+            cRtxFont[(int)enuDefinitionContentType.punctuation] = new classRTX.classRTX_FontInfo() { clrFore = Color.DarkOrange, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
+            cRtxFont[(int)enuDefinitionContentType.Text_regular] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
+            cRtxFont[(int)enuDefinitionContentType.Text_Bold] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
+            cRtxFont[(int)enuDefinitionContentType.Text_Italic] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Bold) };
+            cRtxFont[(int)enuDefinitionContentType.Variant] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
+            cRtxFont[(int)enuDefinitionContentType.Category] = new classRTX.classRTX_FontInfo() { clrFore = Color.LightSeaGreen, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
+            cRtxFont[(int)enuDefinitionContentType.Explanation] = new classRTX.classRTX_FontInfo() { clrFore = Color.MediumOrchid, fnt = new Font(strFontFamily, 10, FontStyle.Italic), intIndent = intTabs[2] };
+            cRtxFont[(int)enuDefinitionContentType.SpellingVariant] = new classRTX.classRTX_FontInfo() { clrFore = Color.LightSeaGreen, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
+            cRtxFont[(int)enuDefinitionContentType.Definition_Of] = new classRTX.classRTX_FontInfo() { clrFore = Color.Blue, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
+            cRtxFont[(int)enuDefinitionContentType.SeeAlso_Abbreviation] = new classRTX.classRTX_FontInfo() { clrFore = Color.Red, fnt = new Font(strFontFamily, 10, FontStyle.Regular), intIndent = Tab_DefinitionLettered };
+            cRtxFont[(int)enuDefinitionContentType.SeeAlso_WordEntryNumeral] = new classRTX.classRTX_FontInfo() { clrFore = Color.DarkBlue, fnt = new Font(strFontFamily, 12, FontStyle.Bold) };
+            cRtxFont[(int)enuDefinitionContentType.SeeAlso_Heading] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 8, FontStyle.Regular) };
+            cRtxFont[(int)enuDefinitionContentType.SeeAlso_DefinitionNumeral] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 8, FontStyle.Regular) };
         }
     }
 }

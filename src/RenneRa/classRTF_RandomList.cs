@@ -36,8 +36,8 @@ namespace RenneRa
             if (fs == null)
                 Init();
 
-            // A count of zero also returns empty, so record 0 is never handed out by Next.
-            if (intMax <= 0)
+            // Negative once record 0 has been handed out.
+            if (intMax < 0)
                 return "";
             else
                 return Read(Max--);
@@ -146,7 +146,7 @@ namespace RenneRa
         {
             if (fs == null)
             {
-                if (File.Exists(Filename))
+                if (File.Exists(formRenneRa.IOMap(Filename)))
                 {
                     fs = new FileStream(Filename, FileMode.Open);
                     Index_Load();
@@ -175,10 +175,10 @@ namespace RenneRa
 
         private static void Build()
         {
-            if (!Directory.Exists(strDirectory_Source))
-                Directory.CreateDirectory(strDirectory_Source);
+            if (!Directory.Exists(formRenneRa.IOMap(strDirectory_Source)))
+                Directory.CreateDirectory(formRenneRa.IOMap(strDirectory_Source));
 
-            List<string> lstDir = Directory.GetDirectories(strDirectory_Source).ToList();
+            List<string> lstDir = Directory.GetDirectories(formRenneRa.IOMap(strDirectory_Source)).ToList();
             IEnumerable<string> sortedDirectories = lstDir.OrderBy(num => num, new Compare_Alphabetical());
 
             lstDir = sortedDirectories.ToList();

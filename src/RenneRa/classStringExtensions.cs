@@ -186,7 +186,7 @@ namespace RenneRa
         public classEnglishFileContent(string strSourceDirectory,string filename) {
             if (strSourceDirectory == null || strSourceDirectory.Length == 0 || filename == null || filename.Length == 0) return;
             string strFilenameAndDirectory = getFilenameAndDirectory(strSourceDirectory, filename);
-            if (File.Exists(strFilenameAndDirectory)) {
+            if (File.Exists(formRenneRa.IOMap(strFilenameAndDirectory))) {
                 char chQuote = '"';
                 string strText = File.ReadAllText(strFilenameAndDirectory);
                 int iFrom = strText.IndexOf(chQuote);

@@ -53,10 +53,10 @@ namespace RenneRa
             {
                 // Resetting the random list index here occurs only when the tree file is absent,
                 // before it is created.
-                if (!File.Exists(Filename_Tree)) classRTF_RandomList.Index_Reset();
+                if (!File.Exists(formRenneRa.IOMap(Filename_Tree))) classRTF_RandomList.Index_Reset();
                 // Both streams are opened together and stay open for the life of the process.
-                fsTree = new FileStream(Filename_Tree, File.Exists(Filename_Tree) ? FileMode.Open : FileMode.Create); 
-                fsData = new FileStream(Filename_Data, File.Exists(Filename_Data) ? FileMode.Open : FileMode.Create); 
+                fsTree = new FileStream(Filename_Tree, File.Exists(formRenneRa.IOMap(Filename_Tree)) ? FileMode.Open : FileMode.Create); 
+                fsData = new FileStream(Filename_Data, File.Exists(formRenneRa.IOMap(Filename_Data)) ? FileMode.Open : FileMode.Create); 
             }
         }
 
@@ -329,7 +329,6 @@ namespace RenneRa
 
                 else    //data is the offset to the matches
                 {
-                    File.AppendAllText(@"c:\debug\KillWords.txt", strBracket);
                     // Removal only unlinks the data; the leaf stays in the tree so child links
                     // below it are kept, and the old data records remain in the file.
                     cLeaf.data = -1;

@@ -7,6 +7,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using ComboBox = System.Windows.Forms.ComboBox;
 
 namespace RenneRa
 {
@@ -285,7 +286,7 @@ namespace RenneRa
                         classALLETO_LLItem data = lstMatches[0];
                         string strFilename = data.Filename;
                         string strFilepath_rtf = formRenneRa.getDirectory(formRenneRa.strDirectory_Source.Replace("HTML", "RTF"), strFilename) + strFilename + ".rtf";
-                        if (File.Exists(strFilepath_rtf)) rtx.LoadFile(strFilepath_rtf);
+                        if (File.Exists(formRenneRa.IOMap(strFilepath_rtf))) rtx.LoadFile(strFilepath_rtf);
                     }
                     break;
 
@@ -622,7 +623,7 @@ namespace RenneRa
             classALLETO_LLItem data = pnlWord.cData;
             string strFilename = data.Filename;
             string strFilepath_rtf = formRenneRa.getDirectory(formRenneRa.strDirectory_Source.Replace("HTML", "RTF"), strFilename) + strFilename + ".rtf";
-            if (File.Exists(strFilepath_rtf)) rtx.LoadFile(strFilepath_rtf);
+            if (File.Exists(formRenneRa.IOMap(strFilepath_rtf))) rtx.LoadFile(strFilepath_rtf);
         }
 
 
@@ -649,7 +650,7 @@ namespace RenneRa
 
         private bool Format_Load()
         {
-            if (File.Exists(strFormatFilename))
+            if (File.Exists(formRenneRa.IOMap(strFormatFilename)))
             {
                 string strFormat = File.ReadAllText(strFormatFilename);
                 string[] formats = strFormat.Split(chrFormatDelimiter);

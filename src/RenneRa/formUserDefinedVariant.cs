@@ -112,7 +112,7 @@ namespace RenneRa
                 string strFilename = formRenneRa.getDirectory
                                         (strTempDirectory.Replace("HTML", "RTF"), strWord)
                                         + strWord + ".rtf";
-                if (File.Exists(strFilename))
+                if (File.Exists(formRenneRa.IOMap(strFilename)))
                 {
                     if (instance.rtx == null) instance.rtx = new RichTextBox();
                     if (!instance.Controls.Contains(instance.rtx))
@@ -214,12 +214,12 @@ namespace RenneRa
         } // private void LbtnClearExcess_Click(Object sender, EventArgs e)
 
         /// <summary>
-        /// Returns OK like the Ok button but writes no panel values back, so any edits in the rows
-        /// are dropped.
+        /// Returns Ignore, so that the caller remembers no decision, and writes no panel values
+        /// back, so any edits in the rows are dropped.
         /// </summary>
         private void LbtnSkip_Click(object sender, EventArgs e)
         {
-            DialogResult = DialogResult.OK;
+            DialogResult = DialogResult.Ignore;
             while(panelSP_WordInfo.lstPanels.Count > 0)
             {
                 panelSP_WordInfo p = panelSP_WordInfo.lstPanels[0];
