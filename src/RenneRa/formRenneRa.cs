@@ -238,13 +238,15 @@ namespace RenneRa
                     if (intEnd < 0) intEnd = strHTML.Length;
                     string strText = WebUtility.HtmlDecode(Regex.Replace(strHTML.Substring(i, intEnd - i), @"\s+", " "));
                     i = intEnd;
-                    if (intSkip > 0 || strText.Trim().Length == 0) continue;
+                    // A space between two pieces is kept; at the start of a line it is dropped.
+                    string strRTX = cRTX_Writer._rtx.Text;
+                    if (intSkip > 0 || (strText.Trim().Length == 0 && (strRTX.Length == 0 || char.IsWhiteSpace(strRTX[strRTX.Length - 1])))) continue;
 
                     enuDefinitionContentType eType = enuDefinitionContentType.Text_regular;
                     if (intHeading > 0) eType = enuDefinitionContentType.WordEntry_Heading;
                     else if (intBold > 0) eType = enuDefinitionContentType.Text_Bold;
                     else if (intItalic > 0) eType = enuDefinitionContentType.Text_Italic;
-                    else if (strText.Trim().All(char.IsPunctuation)) eType = enuDefinitionContentType.punctuation;
+                    else if (strText.Trim().Length > 0 && strText.Trim().All(char.IsPunctuation)) eType = enuDefinitionContentType.punctuation;
                     RTX_Append(strText, eType);
 
                     if (lstEntries.Count == 0) continue;
