@@ -91,9 +91,10 @@ namespace RenneRa
                     }
                 }
                 this.Show();
-                // The popup is shown and made very tall first so every line lays out; the last
-                // character's Y position then sets the real height, 35 pixels below it.
-                this.Height = 100000;
+                // The popup is shown and made as tall as the screen first so every line that can
+                // show lays out; the last character's Y position then sets the real height, 35
+                // pixels below it. (Mono draws a window as tall as asked, and fails beyond the screen.)
+                this.Height = Screen.PrimaryScreen.WorkingArea.Height;
                 rtx_Preview.HideSelection = true;
                 rtx_Preview.SelectionLength = 0;
                 rtx_Preview.Refresh();

@@ -54,7 +54,13 @@ namespace RenneRa
         {
             if (lbxResults.SelectedIndex < 0) return;
             classEnglishFileContent cContent = new classEnglishFileContent(strDirectory_English, lstResults[lbxResults.SelectedIndex].filename);
-            if (formPreview.instance == null || formPreview.instance.IsDisposed) new formPreview();
+            if (formPreview.instance == null || formPreview.instance.IsDisposed)
+            {
+                new formPreview();
+                // Made while the text box is empty: Mono fails to lay out text in several fonts
+                // when the handle is made after it.
+                IntPtr hndPreview = formPreview.instance.rtx_Preview.Handle;
+            }
             formPreview.instance.ShowFileContent(ref cContent, ref lstWords);
         }
     }

@@ -192,7 +192,7 @@ namespace SPObjects
                     txtEdit = new System.Windows.Forms.TextBox();
                     pic.Controls.Add(txtEdit);
                     txtEdit.TextChanged += Edit_Changed;
-                    txtEdit.Leave += (sender, e) => Edit_End();
+                    txtEdit.Leave += Edit_Leave;
                     txtEdit.KeyDown += (sender, e) => { if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Escape) Edit_End(); };
                 }
                 ctl = txtEdit;
@@ -209,7 +209,7 @@ namespace SPObjects
                     cmbEdit.DropDownStyle = ComboBoxStyle.DropDownList;
                     pic.Controls.Add(cmbEdit);
                     cmbEdit.SelectedIndexChanged += Edit_Changed;
-                    cmbEdit.Leave += (sender, e) => Edit_End();
+                    cmbEdit.Leave += Edit_Leave;
                 }
                 ctl = cmbEdit;
                 cmbEdit.Font = cmb.Font;
@@ -241,6 +241,12 @@ namespace SPObjects
                 ((ComboBox)cEleEdited.obj).SelectedIndex = cmbEdit.SelectedIndex;
                 Edit_End();
             }
+        }
+
+        // The control left may be the one of an edit that has already ended.
+        private void Edit_Leave(object sender, EventArgs e)
+        {
+            if (cEleEdited != null && sender == (cEleEdited.obj is Textbox ? (Control)txtEdit : cmbEdit)) Edit_End();
         }
 
         private void Edit_End()
