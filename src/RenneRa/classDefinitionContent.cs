@@ -523,14 +523,14 @@ namespace RenneRa
 
         /// <summary>
         /// Closing the window asks whether to cancel the background conversion; answering No sends
-        /// progress code 3 instead. This requires the worker to allow cancellation and progress
-        /// reporting.
+        /// progress code 3 instead while it runs (a finished worker takes no progress). This
+        /// requires the worker to allow cancellation and progress reporting.
         /// </summary>
         private void FormFeedback_Disposed(object sender, EventArgs e)
         {
             if(System.Windows.Forms.MessageBox.Show("Quit?", "Quit?", MessageBoxButtons.YesNo)== DialogResult.Yes)
                 formRenneRa.instance.bckALLETO.CancelAsync();
-            else
+            else if (formRenneRa.instance.bckALLETO.IsBusy)
                 formRenneRa.instance.bckALLETO.ReportProgress(3);
         }
 

@@ -201,7 +201,7 @@ namespace RenneRa
         private void BckALLETO_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             // formFeedback sends 3 when it was closed but the run is to go on.
-            if (e.ProgressPercentage == 3 && bckALLETO.IsBusy) new formFeedback().Show();
+            if (e.ProgressPercentage == 3) new formFeedback().Show();
         }
 
         private void BckALLETO_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
