@@ -73,7 +73,7 @@ namespace RenneRa
                     string strFilename = classALLETO_LLItem.WorkingDirectory + "tempShabangoobledeedo" + intTemp.ToString() + ".tmp";
                     // Tries numbered names until one is free, so an existing file is never
                     // overwritten by the measurement.
-                    while (File.Exists(strFilename))
+                    while (File.Exists(formRenneRa.IOMap(strFilename)))
                         strFilename = classALLETO_LLItem.WorkingDirectory + "temp" + (++intTemp).ToString() + ".tmp";
 
                     using (FileStream stream = new FileStream(strFilename, FileMode.Create))
@@ -83,7 +83,7 @@ namespace RenneRa
                         lngSize = stream.Length;
                     }
 
-                    File.Delete(strFilename);
+                    File.Delete(formRenneRa.IOMap(strFilename));
                 }
 
                 return lngSize;

@@ -88,7 +88,7 @@ namespace RenneRa
             OpenFileDialog fdlg = new OpenFileDialog();
             fdlg.Filter = "RTF | *.rtf;";
             fdlg.DefaultExt = "rtf";
-            fdlg.InitialDirectory = classALLETO_LLItem.WorkingDirectory;
+            fdlg.InitialDirectory = formRenneRa.IOMap(classALLETO_LLItem.WorkingDirectory);
             fdlg.Title = "Root word for :" + pnlWord.cData.Word + " " + pnlWord.cData.eWordType.ToString();
 
             if (fdlg.ShowDialog() == DialogResult.OK)
