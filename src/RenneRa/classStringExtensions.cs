@@ -93,7 +93,7 @@ namespace RenneRa
                 this.Show();
                 // The popup is shown and made as tall as the screen first so every line that can
                 // show lays out; the last character's Y position then sets the real height, 35
-                // pixels below it. (Mono draws a window as tall as asked, and fails beyond the screen.)
+                // pixels below it. Mono draws a window as tall as asked and fails past the screen.
                 this.Height = Screen.PrimaryScreen.WorkingArea.Height;
                 rtx_Preview.HideSelection = true;
                 rtx_Preview.SelectionLength = 0;
