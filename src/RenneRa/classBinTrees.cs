@@ -39,8 +39,9 @@ namespace RenneRa
             /// </summary>
             public void Build(string strDirectory_English)
             {
-                if (!Directory.Exists(formRenneRa.IOMap(strDirectory_English))) return;
-                foreach (string strDirectory in Directory.GetDirectories(formRenneRa.IOMap(strDirectory_English)))
+                string strDirectory_Mapped = formRenneRa.IOMap(strDirectory_English);
+                if (!Directory.Exists(strDirectory_Mapped)) return;
+                foreach (string strDirectory in Directory.GetDirectories(strDirectory_Mapped))
                     foreach (string strFile in Directory.GetFiles(strDirectory, "*.txt"))
                     {
                         string strFilename = Path.GetFileNameWithoutExtension(strFile);
@@ -77,24 +78,19 @@ namespace RenneRa
             /// </summary>
             private int Find(string strWord, bool bolAdd)
             {
-                int intRecord = lstBinTree.Count > 0 ? 0 : -1;
-                while (intRecord >= 0)
+                int intParent = -1, intCompare = 0;
+                for (int intRecord = lstBinTree.Count > 0 ? 0 : -1; intRecord >= 0; )
                 {
-                    class_BinTree_Record cRecord = lstBinTree[intRecord];
-                    int intCompare = string.CompareOrdinal(strWord, cRecord.strWord);
+                    intCompare = string.CompareOrdinal(strWord, lstBinTree[intRecord].strWord);
                     if (intCompare == 0) return intRecord;
-                    int intNext = intCompare < 0 ? cRecord.left : cRecord.right;
-                    if (intNext < 0 && bolAdd)
-                    {
-                        intNext = lstBinTree.Count;
-                        if (intCompare < 0) cRecord.left = intNext; else cRecord.right = intNext;
-                        lstBinTree.Add(new class_BinTree_Record() { strWord = strWord, LL = -1 });
-                    }
-                    intRecord = intNext;
+                    intParent = intRecord;
+                    intRecord = intCompare < 0 ? lstBinTree[intRecord].left : lstBinTree[intRecord].right;
                 }
                 if (!bolAdd) return -1;
                 lstBinTree.Add(new class_BinTree_Record() { strWord = strWord, LL = -1 });
-                return 0;
+                if (intParent >= 0 && intCompare < 0) lstBinTree[intParent].left = lstBinTree.Count - 1;
+                else if (intParent >= 0) lstBinTree[intParent].right = lstBinTree.Count - 1;
+                return lstBinTree.Count - 1;
             }
 
             /// <summary>

@@ -32,6 +32,7 @@ namespace RenneRa
         private classLabelButton lbtnEagarthoirFoclora = new classLabelButton();
         private classLabelButton lbtnBracketTree = new classLabelButton();
         private classLabelButton lbtnSearch = new classLabelButton();
+        private classLabelButton[] lbtnsInRow;
 
         private classRTX_Writer cRTX_Writer = new classRTX_Writer();
         private static bool bolTipsLoaded = false;
@@ -52,13 +53,13 @@ namespace RenneRa
             // The tree and data files are opened with FileStreams, which do not create folders.
             Directory.CreateDirectory(IOMap(classALLETO_LLItem.WorkingDirectory));
 
-            classLabelButton[] lbtns = { lbtnHTML_to_RTF, lbtnEagarthoirFoclora, lbtnBracketTree, lbtnSearch, lbtnShow_ContentFormatting };
+            lbtnsInRow = new classLabelButton[] { lbtnHTML_to_RTF, lbtnEagarthoirFoclora, lbtnBracketTree, lbtnSearch, lbtnShow_ContentFormatting };
             string[] strTexts = { "HTML to RTF", "Eagarthóir Foclóra", "Bracket Tree", "Search", "Content Formatting" };
-            for (int i = 0; i < lbtns.Length; i++)
+            for (int i = 0; i < lbtnsInRow.Length; i++)
             {
-                Controls.Add(lbtns[i]);
-                lbtns[i].Text = strTexts[i];
-                lbtns[i].AutoSize = true;
+                Controls.Add(lbtnsInRow[i]);
+                lbtnsInRow[i].Text = strTexts[i];
+                lbtnsInRow[i].AutoSize = true;
             }
             lbtnHTML_to_RTF.Click += LbtnHTML_to_RTF_Click;
             lbtnEagarthoirFoclora.Click += LbtnEagarthoirFoclora_Click;
@@ -83,7 +84,7 @@ namespace RenneRa
         private void placeObjects()
         {
             Point pnt = new Point(5, 5);
-            foreach (Control ctl in new Control[] { lbtnHTML_to_RTF, lbtnEagarthoirFoclora, lbtnBracketTree, lbtnSearch, lbtnShow_ContentFormatting })
+            foreach (Control ctl in lbtnsInRow)
             {
                 ctl.Location = pnt;
                 pnt.X = ctl.Right + 5;

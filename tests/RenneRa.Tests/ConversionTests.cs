@@ -45,13 +45,6 @@ namespace RenneRa.Tests
             return intReviews;
         }
 
-        static formRenneRa Start()
-        {
-            formRenneRa main = new formRenneRa();
-            main.Show();
-            return main;
-        }
-
         static void Press(formUserDefinedVariant frm, string button) { UI.Click(UI.Get<classLabelButton>(frm, button)); }
 
         [Fact]
@@ -61,7 +54,7 @@ namespace RenneRa.Tests
             {
                 Page("B", "bád", "<h2>bád</h2><p>" + Tip("masculine", "m") + " (gen. báid) <b>boat</b>.</p>");
                 Page("C", "cat", "<h2>cat</h2><p>" + Tip("feminine", "f") + " <i>a cat</i></p><script>var x = 1;</script>");
-                formRenneRa main = Start();
+                formRenneRa main = UI.Start();
                 Assert.Equal(0, Convert(main, frm => Press(frm, "lbtnOk")));
 
                 RichTextBox rtx = new RichTextBox();
@@ -94,7 +87,7 @@ namespace RenneRa.Tests
             UI.Run(() =>
             {
                 Page("C", "cat", "<h2>cat-mara</h2><p>" + Tip("masculine", "m") + " (cat mara) sea-cat</p>");
-                formRenneRa main = Start();
+                formRenneRa main = UI.Start();
                 int intRows = 0;
                 Assert.Equal(1, Convert(main, frm => { intRows = panelSP_WordInfo.lstPanels.Count; Press(frm, "lbtnCancel"); }));
                 Assert.Equal(2, intRows);
@@ -116,7 +109,7 @@ namespace RenneRa.Tests
             {
                 Page("C", "cat", "<h2>cat-mara</h2><p>" + Tip("masculine", "m") + " (cat mara) sea-cat</p>");
                 Page("M", "mara", "<h2>mara-cat</h2><p>" + Tip("masculine", "m") + " (cat mara) sea-cat</p>");
-                formRenneRa main = Start();
+                formRenneRa main = UI.Start();
                 Assert.Equal(1, Convert(main, frm =>
                 {
                     panelSP_WordInfo.lstPanels[1].txtSpelling.Text = "catmara";

@@ -10,19 +10,12 @@ namespace RenneRa.Tests
 {
     public class EditorTests
     {
-        static formRenneRa Start()
-        {
-            formRenneRa main = new formRenneRa();
-            main.Show();
-            return main;
-        }
-
         [Fact]
         public void TheStartOpensEachScreen()
         {
             UI.Run(() =>
             {
-                formRenneRa main = Start();
+                formRenneRa main = UI.Start();
                 UI.Click(UI.Get<classLabelButton>(main, "lbtnEagarthoirFoclora"));
                 Assert.True(formEagarthoirFoclora.instance.Visible);
                 UI.Click(UI.Get<classLabelButton>(main, "lbtnBracketTree"));
@@ -64,7 +57,7 @@ namespace RenneRa.Tests
         {
             UI.Run(() =>
             {
-                formRenneRa main = Start();
+                formRenneRa main = UI.Start();
                 classALLETO_BinaryTree.Insert("cat", enuALLETO_WordType.masculine, "CAT");
                 classALLETO_BinaryTree.Insert("bád", enuALLETO_WordType.masculine, "BÁD");
                 classALLETO_BinaryTree.Insert("bád", enuALLETO_WordType.verbal_noun, "BÁD");
@@ -119,7 +112,7 @@ namespace RenneRa.Tests
         {
             UI.Run(() =>
             {
-                formRenneRa main = Start();
+                formRenneRa main = UI.Start();
                 classALLETO_BinaryTree.Insert("bád", enuALLETO_WordType.masculine, "BÁD");
                 UI.Click(UI.Get<classLabelButton>(main, "lbtnEagarthoirFoclora"));
                 formEagarthoirFoclora ed = formEagarthoirFoclora.instance;

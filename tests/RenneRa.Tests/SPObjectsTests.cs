@@ -97,8 +97,7 @@ namespace RenneRa.Tests
         {
             UI.Run(() =>
             {
-                formRenneRa main = new formRenneRa();
-                main.Show();
+                formRenneRa main = UI.Start();
                 classUserDefinedVariant.Insert("gen. cait", new classALLETO_AppendWordInfo("cat", "masculine", "CAT", "gen. cait"));
                 classUserDefinedVariant.Insert("cat mara", new classALLETO_AppendWordInfo("catmara", "adverb", "CAT", "cat mara"));
                 classUserDefinedVariant.Insert("cat mara", new classALLETO_AppendWordInfo("catmaraí", "adverb", "MARA", "cat mara"));

@@ -25,8 +25,7 @@ namespace RenneRa.Tests
             UI.Run(() =>
             {
                 Files();
-                formRenneRa main = new formRenneRa();
-                main.Show();
+                formRenneRa main = UI.Start();
                 UI.Click(UI.Get<classLabelButton>(main, "lbtnSearch"));
                 formBinSearchResults_ frm = formBinSearchResults_.instance;
                 frm.txtSearch.Text = "Domestic ANIMAL";

@@ -111,6 +111,14 @@ namespace RenneRa.Tests
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
+        /// <summary>The program's start: its main window, shown.</summary>
+        public static formRenneRa Start()
+        {
+            formRenneRa main = new formRenneRa();
+            main.Show();
+            return main;
+        }
+
         /// <summary>Pumps messages until the condition holds.</summary>
         public static void Pump(Func<bool> until)
         {
