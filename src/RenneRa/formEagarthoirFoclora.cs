@@ -369,7 +369,7 @@ namespace RenneRa
         //  Display Word List Methods
         private void WordList_Set(string strSearch)
         {
-            lstWordList = classALLETO_BinaryTree.WordList_Get(strSearch, WordList_NumBelow, WordList_NumAbove);
+            lstWordList = classALLETO_BinaryTree.WordList_Get(strSearch, WordList_NumAbove, WordList_NumBelow);
 
             WordList_Display();
         }
@@ -427,8 +427,8 @@ namespace RenneRa
                 if (String.Compare(data.Text, txtSpelling.Text) == 0)
                 {
                     lbl.DrawBorder = true;
-                    lbl.BackColor = txtSpelling.BackColor;
                     bolWordIsValid = (data.addrData >= 0);
+                    lbl.BackColor = bolWordIsValid ? Color.LightGreen : Color.Pink;
                 }
 
                 //should be the same as lbl.Bottom
@@ -465,7 +465,7 @@ namespace RenneRa
             bool bolWordBased = true;
             List<classALLETO_LLItem> lstMatches = classALLETO_BinaryTree.Search(txtSpelling.Text, ref bolWordBased, false);
 
-            Point pntAnchor = new Point(txtSpelling.Right, chxShowDeleteTypes.Bottom);
+            Point pntAnchor = new Point(txtSpelling.Right, lblWordInfo_Filename.Bottom);
             for (int i = 0; i < lstMatches.Count; i++)
             {
                 classALLETO_LLItem data = lstMatches[i];
@@ -681,12 +681,12 @@ namespace RenneRa
 
         private void WordList_ScrollUp()
         {
-            //  Only scroll when the selection is below the center line
-            if (SPContainer.lstElements.Count > WordList_NumAbove)
+            // The last word of the list before the typed word, the row just above the selected
+            // word wherever it stands, becomes the new selection; at the first word there is none.
+            int intAbove = lstWordList.FindLastIndex(data => String.Compare(data.Text, txtSpelling.Text) < 0);
+            if (intAbove >= 0)
             {
-                // The element just above the centre line becomes the new selection. This index
-                // assumes the selected word sits at index NumAbove in lstElements.
-                string strSelected_Old = ((SPObjects.Label)SPContainer.lstElements[WordList_NumAbove - 1].obj).Text;
+                string strSelected_Old = ((SPObjects.Label)SPContainer.lstElements[intAbove].obj).Text;
 
                 if (strSelected_Old.Length > 0)
                 {
@@ -698,11 +698,12 @@ namespace RenneRa
 
         private void WordList_ScrollDown()
         {
-            // Scrolling down needs an element one past the centre line, at index NumAbove + 1, so
-            // nothing happens near the end of the list.
-            if (SPContainer.lstElements.Count > (WordList_NumAbove + 2))
+            // The first word of the list after the typed word, the row just below the selected
+            // word, becomes the new selection; at the last word there is none.
+            int intBelow = lstWordList.FindIndex(data => String.Compare(data.Text, txtSpelling.Text) > 0);
+            if (intBelow >= 0)
             {
-                string strSelected_Old = ((SPObjects.Label)SPContainer.lstElements[WordList_NumAbove + 1].obj).Text;
+                string strSelected_Old = ((SPObjects.Label)SPContainer.lstElements[intBelow].obj).Text;
                 if (strSelected_Old.Length > 0)
                 {
                     txtSpelling.Text = strSelected_Old;

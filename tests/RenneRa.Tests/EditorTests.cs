@@ -104,7 +104,34 @@ namespace RenneRa.Tests
                 Assert.Equal("", UI.Get<RichTextBox>(ed, "rtx").Text);
                 UI.Key(UI.Get<TextBox>(ed, "txtSpelling"), Keys.Return);
                 Assert.Contains("small animal", UI.Get<RichTextBox>(ed, "rtx").Text);
+
+                // Up and Down go to the word just above and below, with an even number of rows
+                // and near either end of the list.
+                UI.Get<CheckBox>(ed, "chxShowDeletedWords").Checked = false;
+                foreach (string w in new[] { "abhainn", "ainm", "bán", "beag", "cú", "cuan" })
+                    classALLETO_BinaryTree.Insert(w, enuALLETO_WordType.masculine, w.ToUpper());
+                TextBox txt = UI.Get<TextBox>(ed, "txtSpelling");
+                ed.Height = txt.Bottom + txt.Height * 6;
+                Type(ed, "bán");
+                Assert.Equal(new[] { "ainm", "bád", "bán", "beag", "cú", "cuan" }, Words(ed));
+                Assert.Equal("beag bán bád", Walk(txt, Keys.Down, Keys.Up, Keys.Up));
+                Type(ed, "ainm");
+                Assert.Equal("abhainn abhainn", Walk(txt, Keys.Up, Keys.Up));
+                Type(ed, "cuan");
+                Assert.Equal("éan éan", Walk(txt, Keys.Down, Keys.Down));
+
+                // The selected row takes its word's validity colour, also after a deleted word,
+                // and the type panels start below the header labels.
+                Type(ed, "cat");
+                Type(ed, "bán");
+                Assert.Equal(txt.BackColor.ToArgb(), Label(ed, "bán").BackColor.ToArgb());
+                Assert.Equal(UI.Get<Label>(ed, "lblWordInfo_Filename").Bottom, panel_WordInfo.lstPanels_OnScreen[0].Top);
             });
+        }
+
+        static string Walk(TextBox txt, params Keys[] keys)
+        {
+            return string.Join(" ", keys.Select(k => { UI.Key(txt, k); return txt.Text; }));
         }
 
         [Fact]
