@@ -97,9 +97,9 @@ namespace RenneRa
             cRtxFont[(int)enuDefinitionContentType.Tip] = new classRTX.classRTX_FontInfo() { clrFore = clrTip, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
             cRtxFont[(int)enuDefinitionContentType.punctuation] = new classRTX.classRTX_FontInfo() { clrFore = Color.DarkOrange, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
             cRtxFont[(int)enuDefinitionContentType.Text_regular] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
-            cRtxFont[(int)enuDefinitionContentType.Text_Bold] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
-            cRtxFont[(int)enuDefinitionContentType.Text_Italic] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Bold) };
-            cRtxFont[(int)enuDefinitionContentType.Variant] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
+            cRtxFont[(int)enuDefinitionContentType.Variant] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Regular) };
+            cRtxFont[(int)enuDefinitionContentType.Text_Bold] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Bold) };
+            cRtxFont[(int)enuDefinitionContentType.Text_Italic] = new classRTX.classRTX_FontInfo() { clrFore = Color.Black, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
             cRtxFont[(int)enuDefinitionContentType.Category] = new classRTX.classRTX_FontInfo() { clrFore = Color.LightSeaGreen, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };
             cRtxFont[(int)enuDefinitionContentType.Explanation] = new classRTX.classRTX_FontInfo() { clrFore = Color.MediumOrchid, fnt = new Font(strFontFamily, 10, FontStyle.Italic), intIndent = intTabs[2] };
             cRtxFont[(int)enuDefinitionContentType.SpellingVariant] = new classRTX.classRTX_FontInfo() { clrFore = Color.LightSeaGreen, fnt = new Font(strFontFamily, 10, FontStyle.Italic) };

@@ -321,17 +321,15 @@ namespace RenneRa
 
             if (lstAppendWordsInfo.Any(cWord => cWord.Suspicious))
             {
-                DialogResult eResult;
-                using (formUserDefinedVariant frm = new formUserDefinedVariant()) eResult = frm.ShowDialog(this);
-                if (eResult == DialogResult.Cancel) return false;
-                // Ok remembers the reviewed words of each bracket; Skip remembers nothing.
-                if (eResult == DialogResult.OK)
-                    foreach (string strBracket in lstBrackets)
-                    {
-                        classUserDefinedVariant.KillWords(strBracket);
-                        foreach (classALLETO_AppendWordInfo cWord in lstAppendWordsInfo.Where(cWord => cWord.strBracket == strBracket))
-                            classUserDefinedVariant.Insert(strBracket, cWord);
-                    }
+                using (formUserDefinedVariant frm = new formUserDefinedVariant())
+                    if (frm.ShowDialog(this) == DialogResult.Cancel) return false;
+                // Ok and Skip remember the words of each bracket: Ok as reviewed, Skip as they came.
+                foreach (string strBracket in lstBrackets)
+                {
+                    classUserDefinedVariant.KillWords(strBracket);
+                    foreach (classALLETO_AppendWordInfo cWord in lstAppendWordsInfo.Where(cWord => cWord.strBracket == strBracket))
+                        classUserDefinedVariant.Insert(strBracket, cWord);
+                }
             }
 
             foreach (classALLETO_AppendWordInfo cWord in lstAppendWordsInfo)

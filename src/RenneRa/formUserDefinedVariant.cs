@@ -214,12 +214,12 @@ namespace RenneRa
         } // private void LbtnClearExcess_Click(Object sender, EventArgs e)
 
         /// <summary>
-        /// Returns Ignore, so that the caller remembers no decision, and writes no panel values
-        /// back, so any edits in the rows are dropped.
+        /// Returns OK like the Ok button but writes no panel values back, so any edits in the rows
+        /// are dropped.
         /// </summary>
         private void LbtnSkip_Click(object sender, EventArgs e)
         {
-            DialogResult = DialogResult.Ignore;
+            DialogResult = DialogResult.OK;
             while(panelSP_WordInfo.lstPanels.Count > 0)
             {
                 panelSP_WordInfo p = panelSP_WordInfo.lstPanels[0];

@@ -66,8 +66,12 @@ namespace RenneRa.Tests
                 Assert.Equal(Color.DarkBlue.ToArgb(), rtx.SelectionColor.ToArgb());
                 rtx.Select(4, 1);
                 Assert.Equal(classFontDefinitions.clrTip.ToArgb(), rtx.SelectionColor.ToArgb());
+                rtx.Select(rtx.Text.IndexOf("boat"), 4);
+                Assert.True(rtx.SelectionFont.Bold && !rtx.SelectionFont.Italic);
                 rtx.LoadFile(Path.Combine(UI.WD, "RTF", "C", "CAT.rtf"));
                 Assert.StartsWith("cat\nf a cat\n", rtx.Text);
+                rtx.Select(rtx.Text.IndexOf("a cat"), 5);
+                Assert.True(rtx.SelectionFont.Italic && !rtx.SelectionFont.Bold);
 
                 classALLETO_LLItem bad = classALLETO_BinaryTree.Search("bád").Single();
                 Assert.Equal(enuALLETO_WordType.masculine, bad.eWordType);
@@ -95,10 +99,11 @@ namespace RenneRa.Tests
                 classALLETO_BinaryTree.FS_Init();
                 Assert.Empty(classALLETO_BinaryTree.Search("cat-mara"));
 
-                // The page comes again; Skip stores its words as they came and remembers nothing.
-                Assert.Equal(1, Convert(main, frm => Press(frm, "lbtnSkip")));
+                // The page comes again; Skip drops the edit, stores the words as they came and remembers them.
+                Assert.Equal(1, Convert(main, frm => { panelSP_WordInfo.lstPanels[1].txtSpelling.Text = "catmara"; Press(frm, "lbtnSkip"); }));
                 Assert.Equal("CAT", classALLETO_BinaryTree.Search("cat-mara").Single().Filename);
-                Assert.False(classUserDefinedVariant.Search("cat mara").Valid);
+                Assert.Empty(classALLETO_BinaryTree.Search("catmara"));
+                Assert.Equal("cat-mara", classUserDefinedVariant.Search("cat mara").lst.Single().strSpelling);
             });
         }
 

@@ -83,7 +83,7 @@ namespace RenneRa.Tests
 
                 panelSP_WordInfo.lstPanels[1].txtSpelling.Text = "changed";
                 UI.Click(UI.Get<classLabelButton>(frm, "lbtnSkip"));
-                Assert.Equal(DialogResult.Ignore, frm.DialogResult);
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
                 Assert.Equal("a1", formRenneRa.lstAppendWordsInfo[0].strSpelling);
 
                 frm = Review(new classALLETO_AppendWordInfo("c", "m", "C", "c"));
