@@ -43,15 +43,12 @@ namespace Math3
         }
 
         /// <summary>
-        /// Reads by position, not by name. It skips the first child, which XML_GetNode makes the
-        /// title text, and takes the next four siblings as X, Y, Width and Height. An empty title
-        /// leaves no text node, which shifts every field.
+        /// Finds the X element by name, past the title text that XML_GetNode puts first (an empty
+        /// title leaves none), and takes the next three siblings as Y, Width and Height.
         /// </summary>
         public static Rectangle Xml_Get(ref XmlNode xNode)
         {
-            XmlNode xNodeSearch = xNode.FirstChild;
-
-            XmlNode xNode_X = xNodeSearch.NextSibling;
+            XmlNode xNode_X = xNode[conNode_Rectangle_X];
             XmlNode xNode_Y = xNode_X.NextSibling;
             XmlNode xNode_W = xNode_Y.NextSibling;
             XmlNode xNode_H = xNode_W.NextSibling;

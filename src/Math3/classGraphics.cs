@@ -65,6 +65,7 @@ namespace Math3
             objImageAttributes.SetColorMatrix(objColorMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 
             g.DrawImage(bmp, new Rectangle(pt.X, pt.Y, bmp.Width, bmp.Height), 0, 0, bmp.Width, bmp.Height, GraphicsUnit.Pixel, objImageAttributes);
+            objImageAttributes.Dispose();
         }
 
         /// <summary>
@@ -152,6 +153,7 @@ namespace Math3
 
                         //now draw the image  
                         gfx.DrawImage(image, new Rectangle(0, 0, bmp.Width, bmp.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, attributes);
+                        attributes.Dispose();
                     }
                     return bmp;
                 }
@@ -172,7 +174,7 @@ namespace Math3
         /// </summary>
         public static void DrawString(string strText, string strFontFamilyName, Color clr, Rectangle rec, ref Graphics g, enuAlign eAlign)
         {
-            Font fnt;
+            Font fnt = null;
 
             List<string> lstTemp = new List<string>();
 
@@ -192,6 +194,7 @@ namespace Math3
             do
             {
                 intSize--;
+                if (fnt != null) fnt.Dispose();
                 fnt = new Font(strFontFamilyName, intSize);
                 sz = TextRenderer.MeasureText(strText, fnt);
                 _intArea = sz.Width * sz.Height;
@@ -229,6 +232,13 @@ namespace Math3
                         strLast = strTempActual;
                 }
 
+                else if (strLast.Length > 0 && TextRenderer.MeasureText(strRemainingText, fnt).Width > rec.Width)
+                {
+                    // No break is left, but the rest is too wide: the line built so far ends here.
+                    lstTemp.Add(strLast);
+                    strRemainingText = strRemainingText.Substring(strLast.Length).Trim();
+                    strLast = "";
+                }
                 else
                 {
                     lstTemp.Add(strRemainingText);
@@ -260,6 +270,8 @@ namespace Math3
                 intY = intY + szLine.Height;
 
             }
+            fnt.Dispose();
+            bsh.Dispose();
         }
 
         /// <summary>

@@ -56,8 +56,9 @@ namespace Math3 {
         }
 
         private string getPointString(PointF ptf) {
-            // Point (3,4) becomes "3.4".
-            return ptf.X.ToString() + "." + ptf.Y.ToString();
+            // Point (3,4) becomes "3;4"; a ';' can stand in neither number, so (1.5,2) and (1,5.2)
+            // keep apart.
+            return ptf.X.ToString() + ";" + ptf.Y.ToString();
         }
 
         public List<object> Search(Point pt) {

@@ -147,6 +147,7 @@ namespace Math3 {
             }
             // Seeded on a corner, so it collects the outline pixels connected to that corner.
             List<Point> lstClosedEdges = TraceLine(bmpEdges, lstOriginalRotated_FromCenter[0]);
+            bmpEdges.Dispose();
 
             bool[,] bPixelIsLocked = new bool[szOutput.Width, szOutput.Height];
 
@@ -244,12 +245,11 @@ namespace Math3 {
         /// raised. If a run is already in progress, no new run is started.
         /// </summary>
         public static void RotateImage_BackgroundWorker(Bitmap bmpSource, double dblRotateRadians) {
-            bmpInput = bmpSource;
-            dblRadians = dblRotateRadians;
-
             if (bckRotate != null) {
                 if (bckRotate.IsBusy) return;
             }
+            bmpInput = bmpSource;
+            dblRadians = dblRotateRadians;
             Init();
             // Cleared first so Image_Rotated stays null until this run finishes.
             _Image_Rotated = null;
@@ -283,14 +283,14 @@ namespace Math3 {
 
                 lstResults.Add(ptStart);
 
-                if (ptStart.X > 1) {
+                if (ptStart.X > 0) {
                     Point pt1 = new Point(ptStart.X - 1, ptStart.Y);
                     if (!bTaggedPixels[pt1.X, pt1.Y]) {
                         lstQ.Add(pt1);
                         bTaggedPixels[pt1.X, pt1.Y] = true;
                     }
                 }
-                if (ptStart.Y > 1) {
+                if (ptStart.Y > 0) {
                     Point pt1 = new Point(ptStart.X, ptStart.Y - 1);
                     if (!bTaggedPixels[pt1.X, pt1.Y]) {
                         lstQ.Add(pt1);
@@ -312,14 +312,14 @@ namespace Math3 {
                     }
                 }
 
-                if (ptStart.X > 1 && ptStart.Y > 1) {
+                if (ptStart.X > 0 && ptStart.Y > 0) {
                     Point pt1 = new Point(ptStart.X - 1, ptStart.Y - 1);
                     if (!bTaggedPixels[pt1.X, pt1.Y]) {
                         lstQ.Add(pt1);
                         bTaggedPixels[pt1.X, pt1.Y] = true;
                     }
                 }
-                if (ptStart.X < bmp.Width - 1 && ptStart.Y > 1) {
+                if (ptStart.X < bmp.Width - 1 && ptStart.Y > 0) {
                     Point pt1 = new Point(ptStart.X + 1, ptStart.Y - 1);
                     if (!bTaggedPixels[pt1.X, pt1.Y]) {
                         lstQ.Add(pt1);

@@ -55,9 +55,9 @@ namespace ObdeRen
             get { return _lstText; }
             set 
             { 
-                // Setting the list shows its first entry. intTextCounter is not reset, so the next
-                // click continues from the old position.
+                // Setting the list shows its first entry, and the next click the second.
                 _lstText = value;
+                intTextCounter = 0;
                 if (_lstText.Count > 0)
                     this.Text = _lstText[0];
             }

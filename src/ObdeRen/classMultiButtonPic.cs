@@ -36,6 +36,8 @@ namespace ObdeRen
 
 		public override void Refresh()
 		{
+			// Nothing is drawn at zero size; the next size change draws again.
+			if (Width <= 0 || Height <= 0) return;
 			initG();
 
 			if (BackgroundImage != null)
@@ -53,6 +55,9 @@ namespace ObdeRen
 
 		private void initG()
 		{
+			// The last picture and its Graphics are released; Refresh shows the new one.
+			if (g != null) g.Dispose();
+			if (bmp != null) bmp.Dispose();
 			bmp = new Bitmap(this.Width, this.Height);
 			g = Graphics.FromImage(bmp);
 		}
@@ -219,6 +224,7 @@ namespace ObdeRen
 				{ if (_foreColor_Idle != value)
 					{
 						_foreColor_Idle = value;
+						ResetBitmapIdle();
 					}
 				}
 			}
@@ -231,6 +237,7 @@ namespace ObdeRen
 					if (_BackColor_Idle != value) 
 					{  
 						_BackColor_Idle = value;
+						ResetBitmapIdle();
 					}
 				}
 			}
@@ -243,6 +250,7 @@ namespace ObdeRen
 					if (_foreColor_Highlight != value)
 					{
 						_foreColor_Highlight = value;
+						ResetBitmapHighlight();
 					}
 				}
 			}
@@ -255,6 +263,7 @@ namespace ObdeRen
 					if (_BackColor_Highlight != value)
 					{
 						_BackColor_Highlight = value;
+						ResetBitmapHighlight();
 					}
 				}
 			}
@@ -453,11 +462,13 @@ namespace ObdeRen
 
 			void ResetBitmapIdle()
 			{
+				if (bmpIdle != null) bmpIdle.Dispose();
 				bmpIdle = null;
 			}
 
 			void ResetBitmapHighlight()
 			{
+				if (bmpHighlight != null) bmpHighlight.Dispose();
 				bmpHighlight = null;
 			}
 

@@ -158,9 +158,13 @@ namespace ObdeRen
 
         public void SaveToFile(string strFilename)
         {
-            // Rebuilds _rtx from the list before writing it out as rich text.
+            // Rebuilds _rtx from the list before writing it out as rich text, then takes off the
+            // blank lines Display adds, so pieces appended later start where the text ends.
+            int intLength = _rtx.TextLength;
             Display(ref _rtx);
             _rtx.SaveFile(strFilename);
+            _rtx.Select(intLength, _rtx.TextLength - intLength);
+            _rtx.SelectedText = "";
         }
 
     }//end class classRTX

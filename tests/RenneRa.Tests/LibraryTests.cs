@@ -47,6 +47,13 @@ namespace RenneRa.Tests
 
                 mbp.SubButton(ref btns[0]);
                 Assert.Equal(5, btns[1].Left);
+
+                // A new colour shows at once; at no width nothing is drawn until the width is back.
+                btns[2].Backcolor_Idle = Color.Red;
+                Assert.Equal(Color.Red.ToArgb(), btns[2].Image_Idle.GetPixel(btns[2].Width - 1, btns[2].Height - 1).ToArgb());
+                mbp.Width = 0;
+                mbp.Width = 300;
+                Assert.Equal(300, mbp.Image.Width);
             });
         }
 
@@ -93,6 +100,9 @@ namespace RenneRa.Tests
 
                 string strFile = Path.Combine(UI.Dir, "a.rtf");
                 rtx.SaveToFile(strFile);
+                // A piece appended after a save starts where the text ends.
+                rtx.AppendText(" more", fntBold, Color.Red);
+                Assert.Equal(14, rtx.lstRTXFonts.Last().intStartIndex);
                 RichTextBox loaded = new RichTextBox();
                 loaded.LoadFile(strFile);
                 Assert.StartsWith("head body tail", loaded.Text);
@@ -129,6 +139,33 @@ namespace RenneRa.Tests
         }
 
         [Fact]
+        public void ARotatedImageStaysInsideItsOutline()
+        {
+            Bitmap bmp = new Bitmap(40, 20);
+            using (Graphics g = Graphics.FromImage(bmp)) g.Clear(Color.Blue);
+            Bitmap rotated = classRotateImage.RotateImage(bmp, 2.5);
+            int intBlue = 0;
+            for (int x = 0; x < rotated.Width; x++)
+                for (int y = 0; y < rotated.Height; y++)
+                    if (rotated.GetPixel(x, y).ToArgb() == Color.Blue.ToArgb()) intBlue++;
+            // The fill stops at the outline, so no more pixels are coloured than the image has.
+            Assert.InRange(intBlue, 600, 800);
+        }
+
+        [Fact]
+        public void DrawnTextKeepsToTheWidthOfItsBox()
+        {
+            Bitmap bmp = new Bitmap(300, 200);
+            Graphics g = Graphics.FromImage(bmp);
+            g.Clear(Color.White);
+            Rectangle rec = new Rectangle(10, 10, 100, 100);
+            classGraphics.DrawString("one two three four five six seven eight nine ten", FontFamily.GenericSansSerif.Name, Color.Black, rec, ref g);
+            for (int x = rec.Right + 2; x < bmp.Width; x++)
+                for (int y = 0; y < bmp.Height; y++)
+                    Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(x, y).ToArgb());
+        }
+
+        [Fact]
         public void GrayscaleAndImageComparison()
         {
             Bitmap red = new Bitmap(4, 4);
@@ -155,6 +192,10 @@ namespace RenneRa.Tests
             tree.Insert(new PointF(3, 4), ref a);
             tree.Insert(new PointF(10, 4), ref b);
             tree.Insert(new PointF(3, 4), ref c);
+            object d = "d", e = "e";
+            tree.Insert(new PointF(1.5f, 2), ref d);
+            tree.Insert(new PointF(1, 5.2f), ref e);
+            Assert.Equal(new object[] { "d" }, tree.Search(new PointF(1.5f, 2)).ToArray());
             Assert.Equal(new object[] { "a", "c" }, tree.Search(new Point(3, 4)).ToArray());
             Assert.Equal(new object[] { "b" }, tree.Search(new PointF(10, 4)).ToArray());
             Assert.Empty(tree.Search(new Point(4, 3)));
@@ -169,6 +210,13 @@ namespace RenneRa.Tests
             xDoc.AppendChild(xNode);
             XmlNode xRead = xDoc.DocumentElement;
             Assert.Equal(rec, Xml_Rec.Xml_Get(ref xRead));
+
+            // Saved with no title and read back.
+            xDoc.DocumentElement.AppendChild(Xml_Rec.XML_GetNode(ref xDoc, rec, ""));
+            XmlDocument xLoaded = new XmlDocument();
+            xLoaded.LoadXml(xDoc.OuterXml);
+            XmlNode xUntitled = xLoaded.DocumentElement.LastChild;
+            Assert.Equal(rec, Xml_Rec.Xml_Get(ref xUntitled));
         }
     }
 }
