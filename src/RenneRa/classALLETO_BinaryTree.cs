@@ -547,6 +547,7 @@ namespace RenneRa
 
         public static List<classTraversalResult> Traverse()
         {
+            if (fs_Tree == null) FS_Init();
             classBTLeaf cLeaf = classBTLeaf.Read(0);
             if(cLeaf != null)
                 return Traverse(ref cLeaf,int.MaxValue);
@@ -635,7 +636,7 @@ namespace RenneRa
             /// <summary>
             /// Returns null for negative addresses, for positions past the end of the file, and for
             /// any record that cannot be deserialised; for example, reading at the end of the file
-            /// fails to deserialise.
+            /// fails to deserialise. Before the file is opened it also returns null.
             /// </summary>
             public static classBTLeaf Read(long lngAddr)
             {
@@ -646,17 +647,17 @@ namespace RenneRa
                     return null;
                 }
 
-                fs.Position = lngAddr;
-                if (fs.Position > fs.Length)
-                {
-                    semFS_Release();
-                    return null;
-                }
-
                 classBTLeaf cRead = null;
 
                 try
                 {
+                    fs.Position = lngAddr;
+                    if (fs.Position > fs.Length)
+                    {
+                        semFS_Release();
+                        return null;
+                    }
+
                     cRead = new classBTLeaf();
                     cRead.Addr = fs.Position;
                     // The field order here must stay exactly the same as in Write, because records

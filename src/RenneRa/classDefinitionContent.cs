@@ -152,14 +152,15 @@ namespace RenneRa
                 if (i > 0 && eDefCT == enuDefinitionContentType.punctuation)
                 {
                     // Unlike Display, label indents are applied even when negative, and
-                    // punctuation copies them from the previous label.
+                    // punctuation copies them from the previous label; a negative right indent,
+                    // which the box refuses, leaves it unchanged as in Display.
                     rtx.SelectionIndent = lstRTXFonts_Label[i - 1].intIndent;
-                    rtx.SelectionRightIndent = lstRTXFonts_Label[i - 1].intIndent_Right;
+                    if (lstRTXFonts_Label[i - 1].intIndent_Right >= 0) rtx.SelectionRightIndent = lstRTXFonts_Label[i - 1].intIndent_Right;
                 }
                 else
                 {
                     rtx.SelectionIndent = cRTXFont.intIndent;
-                    rtx.SelectionRightIndent = cRTXFont.intIndent_Right;
+                    if (cRTXFont.intIndent_Right >= 0) rtx.SelectionRightIndent = cRTXFont.intIndent_Right;
                 }
                 if (eDefCT == enuDefinitionContentType.punctuation && i > 0)
                     rtx.SelectionAlignment = lstRTXFonts_Label[i - 1].eHorizontalAlignment;
@@ -185,6 +186,8 @@ namespace RenneRa
         public string VisibleText = "";
         private classTip Left = null;
         private classTip Right = null;
+        private classTip Left_Visible = null;
+        private classTip Right_Visible = null;
         /// <summary>
         /// Tip list file is resolved against the process working directory at type load, not the
         /// executable folder, so a different start directory reads and writes a different file.
@@ -197,14 +200,12 @@ namespace RenneRa
         static classTip BT_PopUpKey_Root = null;
         static classTip BT_VisibleKey_Root = null;
 
-        static public string Search_PopUpKey(string strVisibleText)
+        static public string Search_PopUpKey(string strPopUpText)
         {
             classTip cTip = BT_PopUpKey_Root;
             while (cTip != null)
             {
-                // Both search methods compare against VisibleText, so this lookup only matches
-                // when the pop-up tree happens to share the ordering of the visible keys.
-                int int_strCompare = string.Compare(strVisibleText, cTip.VisibleText);
+                int int_strCompare = string.Compare(strPopUpText, cTip.PopUpText);
 
                 if (int_strCompare > 0)
                     cTip = cTip.Right;
@@ -223,9 +224,9 @@ namespace RenneRa
                 int int_strCompare = string.Compare(strVisibleText, cTip.VisibleText);
 
                 if (int_strCompare > 0)
-                    cTip = cTip.Right;
+                    cTip = cTip.Right_Visible;
                 else if (int_strCompare < 0)
-                    cTip = cTip.Left;
+                    cTip = cTip.Left_Visible;
                 else
                     return cTip.PopUpText;
             }
@@ -251,15 +252,14 @@ namespace RenneRa
             this.PopUpText = PopUpText;
             this.VisibleText = VisibleText;
 
-            // Each tip uses one Left/Right pair for both trees, so linking it into the
-            // visible-text tree below can overwrite links set while it was placed by pop-up text.
+            // Left/Right link the pop-up text tree and Left_Visible/Right_Visible the visible text
+            // tree.
             classTip cTip = this;
             //build the binary tree of pop-up text
             if (BT_PopUpKey_Root == null)
             {
                 BT_PopUpKey_Root = cTip;
-                // lstTips gets an entry from each tree insert, so a new tip is normally listed
-                // twice and Save writes each such tip twice.
+                // lstTips lists a tip once, when the first of the two trees takes it.
                 lstTips.Add(cTip);
             }
             else
@@ -300,7 +300,7 @@ namespace RenneRa
             if (BT_VisibleKey_Root == null)
             {
                 BT_VisibleKey_Root = cTip2;
-                lstTips.Add(cTip2);
+                if (!lstTips.Contains(cTip2)) lstTips.Add(cTip2);
             }
             else
             {
@@ -310,25 +310,25 @@ namespace RenneRa
                         int intStrCompare = string.Compare(cTip2.VisibleText, cTip_CompareTo.VisibleText);
                         if (intStrCompare > 0)
                         {
-                            if (cTip_CompareTo.Right == null)
+                            if (cTip_CompareTo.Right_Visible == null)
                             {
-                                cTip_CompareTo.Right = cTip2;
-                                lstTips.Add(cTip2);
+                                cTip_CompareTo.Right_Visible = cTip2;
+                                if (!lstTips.Contains(cTip2)) lstTips.Add(cTip2);
                                 break;
                             }
                             else
-                                cTip_CompareTo = cTip_CompareTo.Right;
+                                cTip_CompareTo = cTip_CompareTo.Right_Visible;
                         }
                         else if (intStrCompare < 0)
                         {
-                            if (cTip_CompareTo.Left == null)
+                            if (cTip_CompareTo.Left_Visible == null)
                             {
-                                cTip_CompareTo.Left = cTip2;
-                                lstTips.Add(cTip2);
+                                cTip_CompareTo.Left_Visible = cTip2;
+                                if (!lstTips.Contains(cTip2)) lstTips.Add(cTip2);
                                 break;
                             }
                             else
-                                cTip_CompareTo = cTip_CompareTo.Left;
+                                cTip_CompareTo = cTip_CompareTo.Left_Visible;
                         }
                         else
                             break;
@@ -355,9 +355,9 @@ namespace RenneRa
 
         static public void Load()
         {
-            // Clearing the list leaves both tree roots in place, so a second Load adds to the old
-            // trees and skips keys that are already there.
+            // The list and both trees start again from the file.
             lstTips.Clear();
+            BT_PopUpKey_Root = BT_VisibleKey_Root = null;
             if (System.IO.File.Exists(formRenneRa.IOMap(Tip_ListFilename)))
             {
                 string strTips = System.IO.File.ReadAllText(Tip_ListFilename);

@@ -38,9 +38,8 @@ namespace RenneRa
 
         private static classRTX.classRTX_FontInfo InitFont(int intStartIndex, string strText, enuDefinitionContentType eRTXType)
         {
-            // InitList runs on every call, so each lookup rebuilds the tab stops and creates a
-            // fresh Font object for every slot before copying one.
-            InitList();
+            // The table is filled once; every copy shares its Font objects.
+            if (intTabs == null) InitList();
             // Callers get a copy, so setting text, start index and tag never changes the shared
             // template in the table.
             classRTX.classRTX_FontInfo ret = cRtxFont[(int)eRTXType].Copy();

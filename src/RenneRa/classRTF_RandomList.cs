@@ -115,9 +115,10 @@ namespace RenneRa
             }
         }
         /// <summary>
-        /// If the file is not open this opens it first, then computes the count again.
+        /// If the file is not open this opens it first, then computes the count again. The last
+        /// record is shorter than a slot and still counts.
         /// </summary>
-        public static int NumEntries { get { if (fs != null) return (int)((fs.Length - lngAddr_Start) / Size); else { Init(); return NumEntries; } } }
+        public static int NumEntries { get { if (fs != null) return (int)((fs.Length - lngAddr_Start + Size - 1) / Size); else { Init(); return NumEntries; } } }
 
         //Index determines the number of records.
         //It keeps a count of the number

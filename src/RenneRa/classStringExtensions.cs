@@ -49,6 +49,9 @@ namespace RenneRa
 
             if (cFileContent != null) {
                 RichTextBox ToSearch = new RichTextBox();
+                // A missing file leaves the heading null and a file with no "end of list" the
+                // definition; both show as empty.
+                string strHeading = cFileContent.Heading ?? "";
                 rtx_Preview.Text = cFileContent.Heading + "\r\n"+ cFileContent.alt_Heading +"\r\n" + cFileContent.Definition;
                 // Match offsets found in this lowercased, deaccented copy are applied directly to
                 // rtx_Preview, so the copy must keep the same character positions as the displayed
@@ -57,12 +60,12 @@ namespace RenneRa
                 Font font_Normal = new Font("Ms Sans-Serif",10);
                 Font font_hdr = new Font(font_Normal.FontFamily, font_Normal.Size, FontStyle.Underline);
                 Font font_matched = new Font(font_Normal.FontFamily, font_Normal.Size, FontStyle.Bold);
-                string strDefinition = StringLibrary.classStringLibrary.Deaccent(cFileContent.Definition.ToLower());
+                string strDefinition = StringLibrary.classStringLibrary.Deaccent((cFileContent.Definition ?? "").ToLower());
 
-                rtx_Preview.Select(0, cFileContent.Heading.Length);
+                rtx_Preview.Select(0, strHeading.Length);
                 rtx_Preview.SelectionFont = font_hdr;
                 // Everything after the heading and one separator character gets the normal font.
-                rtx_Preview.Select(cFileContent.Heading.Length +1, rtx_Preview.Text.Length- cFileContent.Heading.Length -1);
+                rtx_Preview.Select(strHeading.Length +1, rtx_Preview.Text.Length- strHeading.Length -1);
                 rtx_Preview.SelectionFont = font_Normal;
 
                 for (int i = 0; i < strWords.Count; i++) {
@@ -90,6 +93,7 @@ namespace RenneRa
 
                     }
                 }
+                ToSearch.Dispose();
                 this.Show();
                 // The popup is shown and made as tall as the screen first so every line that can
                 // show lays out; the last character's Y position then sets the real height, 35

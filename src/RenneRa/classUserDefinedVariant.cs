@@ -271,12 +271,10 @@ namespace RenneRa
 
                 else    //data is the offset to the matches
                 {
-                    // A match on "a" clears its data link and reports no result instead of listing
-                    // its words.
+                    // A match on "a" reports no result instead of listing its words; its data is
+                    // kept.
                     if (String.Compare(strBracket, "a") == 0)
                     {
-                        cLeaf.data = -1;
-                        Leaf_Write(ref cLeaf);
                         return new classUDV_SearchResult();
                     }
                     List<classUDV_LL_Item> cLL = LL_Read(cLeaf.data);

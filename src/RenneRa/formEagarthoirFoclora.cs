@@ -110,6 +110,7 @@ namespace RenneRa
                 //  no need to update the panel data.  The same word types can be searched to get their filename.
                 WordTypeInfo_Display();
             }
+            fdlg.Dispose();
         }
 
         public void Panel_CmbWordType_SelectedIndexChanged(object sender, EventArgs e)
@@ -180,23 +181,30 @@ namespace RenneRa
         private void Pic_MouseWheel(object sender, MouseEventArgs e)
         {
             // The semaphore allows one scroll at a time; each scroll rebuilds the list, and the
-            // next scroll reads the positions of the rebuilt list.
+            // next scroll reads the positions of the rebuilt list. A scroll that fails still
+            // releases it.
             semMouseWheel.WaitOne();
-            if (e.Delta < 0)
-                WordList_ScrollDown();
-            else
-                WordList_ScrollUp();
-            semMouseWheel.Release();
+            try
+            {
+                if (e.Delta < 0)
+                    WordList_ScrollDown();
+                else
+                    WordList_ScrollUp();
+            }
+            finally { semMouseWheel.Release(); }
         }
 
         private void TxtSpelling_MouseWheel(object sender, MouseEventArgs e)
         {
             semMouseWheel.WaitOne();
-            if (e.Delta < 0)
-                WordList_ScrollDown();
-            else
-                WordList_ScrollUp();
-            semMouseWheel.Release();
+            try
+            {
+                if (e.Delta < 0)
+                    WordList_ScrollDown();
+                else
+                    WordList_ScrollUp();
+            }
+            finally { semMouseWheel.Release(); }
         }
 
         private void TxtSpelling_KeyDown(object sender, KeyEventArgs e)
@@ -327,12 +335,11 @@ namespace RenneRa
                             {
                                 char chrFind = txtSpelling.Text[index + 1];
                                 // strAccentTransform holds pairs of plain vowel then accented
-                                // vowel, so a match only makes sense at an even index; an odd
-                                // index means the typed letter is already accented and the next
-                                // pair's letter would be substituted.
+                                // vowel, so only a match at an even index, a plain vowel, is
+                                // replaced; an accented one is left as typed.
                                 int intFind = strAccentTransform.IndexOf(chrFind);
 
-                                if (intFind >= 0)
+                                if (intFind >= 0 && intFind % 2 == 0)
                                 {
                                     string strA = txtSpelling.Text.Substring(0, index);
                                     string strB = txtSpelling.Text.Substring(index + 2);

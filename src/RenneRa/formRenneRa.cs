@@ -35,7 +35,6 @@ namespace RenneRa
         private classLabelButton[] lbtnsInRow;
 
         private classRTX_Writer cRTX_Writer = new classRTX_Writer();
-        private static bool bolTipsLoaded = false;
 
         /// <summary>
         /// The folder of the HTML pages, with no separator at its end; the RTF folder is the same
@@ -184,9 +183,7 @@ namespace RenneRa
         /// </summary>
         private void BckALLETO_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Load once: a second Load skips the tips it already holds and Save would lose them.
-            if (!bolTipsLoaded) classTip.Load();
-            bolTipsLoaded = true;
+            classTip.Load();
             // A new variants tree restarts the random list, which has to happen before the first
             // page is taken from it.
             classUserDefinedVariant.Search("");

@@ -65,16 +65,15 @@ namespace RenneRa
 
 		public void mnuEdit_Copy_Click(Object sender, EventArgs e)
         {
-            Clipboard.SetText(this.rtx.SelectedText);
+            if (this.rtx.SelectionLength > 0) Clipboard.SetText(this.rtx.SelectedText);
         } // public void mnuEdit_Copy_Click(Object sender, EventArgs e)
 
         public void mnuEdit_Cut_Click(Object sender, EventArgs e)
         {
-            Clipboard.SetText(this.rtx.SelectedText);
             if (this.rtx.SelectionLength > 0)
             {
-                rtx.Text = rtx.Text.Substring(0, rtx.SelectionStart)
-                + rtx.Text.Substring(rtx.SelectionStart + rtx.SelectionLength);
+                Clipboard.SetText(this.rtx.SelectedText);
+                rtx.SelectedText = "";
             } // if (this.rtx.SelectionLength > 0)
         } // public void mnuEdit_Cut_Click(Object sender, EventArgs e)
 
@@ -82,9 +81,7 @@ namespace RenneRa
         {
             if (Clipboard.ContainsText())
             {
-                rtx.Text = rtx.Text.Substring(0, rtx.SelectionStart)
-                    + Clipboard.GetText()
-                    + rtx.Text.Substring(rtx.SelectionStart + rtx.SelectionLength);
+                rtx.SelectedText = Clipboard.GetText();
             } // if (Clipboard.ContainsText())
         } // public void mnuEdit_Paste_Click(Object sender, EventArgs e)
 
@@ -123,7 +120,7 @@ namespace RenneRa
             } // if (formUserDefinedVariant.lstAppendWordsInfo.Count > 0)
             placeObjects();
 
-            SPContainer.Building_Complete();
+            if (!bolTimeBuildingInProgress) SPContainer.Building_Complete();
             this.BringToFront();
             this.Refresh();
         } // private void FormUserDefinedVariant_Activated(Object sender, EventArgs e)
@@ -366,7 +363,7 @@ namespace RenneRa
         {
             MenuItem m = (MenuItem)sender;
             SPObjects.Textbox p = (SPObjects.Textbox)m.Tag;
-            Clipboard.SetText(p.SelectedText);
+            if (p.SelectionLength > 0) Clipboard.SetText(p.SelectedText);
         } // private void mnuEdit_Copy_Click(object sender, EventArgs e)
 
 
@@ -523,7 +520,7 @@ namespace RenneRa
         {
             MenuItem m = (MenuItem)sender;
             SPObjects.Textbox p = (SPObjects.Textbox)m.Tag;
-            System.Windows.Forms.Clipboard.SetText(p.SelectedText);
+            if (p.SelectionLength > 0) System.Windows.Forms.Clipboard.SetText(p.SelectedText);
             p.Text = p.Text.Substring(0, p.SelectionStart)
                     + p.Text.Substring(p.SelectionStart + p.SelectionLength);
             p.cEle.NeedsToBeRedrawn = true;

@@ -193,6 +193,12 @@ namespace RenneRa.Tests
                 bool bolValid = false;
                 classALLETO_BinaryTree.Search("e", ref bolValid, false);
                 Assert.True(bolValid);
+
+                // Read before the file is open, as at a new start, the tree opens it itself.
+                UI.CloseStatic(typeof(classALLETO_BinaryTree), "fs_Tree");
+                Assert.Single(classALLETO_BinaryTree.Search("m"));
+                UI.CloseStatic(typeof(classALLETO_BinaryTree), "fs_Tree");
+                Assert.Equal(7, classALLETO_BinaryTree.Traverse().Count);
             });
         }
 
@@ -207,6 +213,18 @@ namespace RenneRa.Tests
 
                 classTip.Get("<span title=\"verbal noun\" class=\"alleto tip\">vn</span>");
                 Assert.Equal("verbal noun", classTip.Search_VisibleKey("vn"));
+                // Each tip is found by either text and listed once, also after the list is read again.
+                string[] titles = { "genitive", "nominative", "vocative", "dative" }, texts = { "gin", "ainm", "gair", "tabh" };
+                for (int i = 0; i < 4; i++) classTip.Get("<span title=\"" + titles[i] + "\" class=\"alleto tip\">" + texts[i] + "</span>");
+                classTip.Save();
+                classTip.Load();
+                classTip.Load();
+                for (int i = 0; i < 4; i++)
+                {
+                    Assert.Equal(titles[i], classTip.Search_VisibleKey(texts[i]));
+                    Assert.Equal(titles[i], classTip.Search_PopUpKey(titles[i]));
+                }
+                Assert.Equal(5, classTip.lstTips.Count);
                 Assert.Equal(enuALLETO_WordType.verbal_noun, formRenneRa.eWordType_FromString("Verbal Noun"));
                 Assert.Equal(enuALLETO_WordType._num, formRenneRa.eWordType_FromString("noun"));
 

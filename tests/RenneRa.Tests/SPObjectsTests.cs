@@ -50,6 +50,14 @@ namespace RenneRa.Tests
                 pic.Controls.OfType<ComboBox>().Single(c => c.Visible).SelectedIndex = 1;
                 Assert.Equal("adverb", p.txtWordType.Text);
 
+                // Cut and Copy with nothing selected change nothing, in a row and in the entry.
+                foreach (MenuItem mni in p.txtSpelling.ContextMenu.MenuItems.Cast<MenuItem>().Take(2)) mni.PerformClick();
+                Assert.Equal("catmara", p.txtSpelling.Text);
+                frm.rtx.Text = "cat mara";
+                frm.mnuEdit_Copy_Click(null, System.EventArgs.Empty);
+                frm.mnuEdit_Cut_Click(null, System.EventArgs.Empty);
+                Assert.Equal("cat mara", frm.rtx.Text);
+
                 // Copy puts a copy above the row, Delete takes a row out.
                 Click(frm, p, UI.Get<SPObjects.Button>(p, "btnCopy"));
                 Assert.Equal(3, formRenneRa.lstAppendWordsInfo.Count);
@@ -101,16 +109,19 @@ namespace RenneRa.Tests
                 classUserDefinedVariant.Insert("gen. cait", new classALLETO_AppendWordInfo("cat", "masculine", "CAT", "gen. cait"));
                 classUserDefinedVariant.Insert("cat mara", new classALLETO_AppendWordInfo("catmara", "adverb", "CAT", "cat mara"));
                 classUserDefinedVariant.Insert("cat mara", new classALLETO_AppendWordInfo("catmaraí", "adverb", "MARA", "cat mara"));
+                // "a" is never taken from the variants, but searching keeps its words.
+                classUserDefinedVariant.Insert("a", new classALLETO_AppendWordInfo("a", "article", "A", "a"));
+                Assert.False(classUserDefinedVariant.Search("a").Valid);
                 UI.Click(UI.Get<classLabelButton>(main, "lbtnBracketTree"));
                 formTraverseBracketBinTree frm = Application.OpenForms.OfType<formTraverseBracketBinTree>().Single();
                 SPObjects.SPContainer sp = UI.Get<SPObjects.SPContainer>(frm, "SPContainer");
                 List<string> lst = sp.lstElements.Select(e => ((SPObjects.Label)e.obj).Text).ToList();
-                Assert.Equal(new[] { "cat mara", "MARA : ", "catmaraí", "adverb", "CAT : ", "catmara", "adverb",
+                Assert.Equal(new[] { "a", "A : ", "a", "article", "cat mara", "MARA : ", "catmaraí", "adverb", "CAT : ", "catmara", "adverb",
                                      "gen. cait", "CAT : ", "cat", "masculine" }, lst);
                 // Each row lies below the one before.
                 List<int> tops = sp.lstElements.Select(e => ((SPObjects.Label)e.obj).Top).Distinct().ToList();
                 Assert.Equal(tops.OrderBy(t => t), tops);
-                Assert.Equal(5, tops.Count);
+                Assert.Equal(7, tops.Count);
             });
         }
     }

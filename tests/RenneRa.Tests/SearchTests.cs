@@ -25,6 +25,7 @@ namespace RenneRa.Tests
             UI.Run(() =>
             {
                 Files();
+                UI.Write("c:/Focloir_Gaeilge_Bearla/English/letterh/hen.txt", "\"hen\" \"Hen\" \"a bird\"");
                 formRenneRa main = UI.Start();
                 UI.Click(UI.Get<classLabelButton>(main, "lbtnSearch"));
                 formBinSearchResults_ frm = formBinSearchResults_.instance;
@@ -47,6 +48,17 @@ namespace RenneRa.Tests
                 frm.txtSearch.Text = "cafe";
                 UI.Key(frm.txtSearch, Keys.Return);
                 Assert.Equal(new object[] { "One-up" }, frm.lbxResults.Items.Cast<object>().ToArray());
+
+                // A file with no "end of list" shows its heading alone; one gone since the index
+                // was built shows an empty preview.
+                frm.txtSearch.Text = "hen";
+                UI.Key(frm.txtSearch, Keys.Return);
+                frm.lbxResults.SelectedIndex = 0;
+                Assert.StartsWith("Hen", rtx.Text);
+                File.Delete(Path.Combine(English, "letterh", "hen.txt"));
+                frm.lbxResults.SelectedIndex = -1;
+                frm.lbxResults.SelectedIndex = 0;
+                Assert.Equal("", rtx.Text.Trim());
             });
         }
 

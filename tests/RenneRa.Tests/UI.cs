@@ -79,7 +79,6 @@ namespace RenneRa.Tests
             SetStatic(typeof(formEagarthoirFoclora), "strFormatFilename", Dir + @"\EagarthoirFoclora.format");
             ForgetEditor();
             panelSP_WordInfo.lstPanels.Clear();
-            SetStatic(typeof(formRenneRa), "bolTipsLoaded", false);
             SetStatic(typeof(formBinSearchResults_), "cDictionary", null);
             classALLETO_BinaryTree.ShowDeletedWords = false;
             formRenneRa.lstAppendWordsInfo = new System.Collections.Generic.List<classALLETO_AppendWordInfo>();
@@ -99,7 +98,7 @@ namespace RenneRa.Tests
         }
         public static object GetStatic(Type t, string name) { return StaticField(t, name).GetValue(null); }
         public static void SetStatic(Type t, string name, object value) { StaticField(t, name).SetValue(null, value); }
-        static void CloseStatic(Type t, string name)
+        public static void CloseStatic(Type t, string name)
         {
             FileStream fs = (FileStream)GetStatic(t, name);
             if (fs != null) fs.Close();
