@@ -196,15 +196,7 @@ namespace RenneRa
 
         private void TxtSpelling_MouseWheel(object sender, MouseEventArgs e)
         {
-            semMouseWheel.WaitOne();
-            try
-            {
-                if (e.Delta < 0)
-                    WordList_ScrollDown();
-                else
-                    WordList_ScrollUp();
-            }
-            finally { semMouseWheel.Release(); }
+            Pic_MouseWheel(sender, e);
         }
 
         private void TxtSpelling_KeyDown(object sender, KeyEventArgs e)
