@@ -71,7 +71,7 @@ namespace RenneRa
         /// <summary>
         /// The word type is kept as a byte, so enum values must fit in 0 to 255.
         /// </summary>
-        private byte bytWordType = 47;
+        private byte bytWordType = (byte)enuALLETO_WordType._num;
         private static bool bolShowDeletedTypes = false;
         public static Boolean ShowDeletedTypes
         {

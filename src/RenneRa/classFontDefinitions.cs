@@ -14,7 +14,7 @@ namespace RenneRa
         /// member used with get must have a value below 29 and an entry filled in by InitList, or
         /// InitFont fails.
         /// </summary>
-        private static classRTX.classRTX_FontInfo[] cRtxFont = new classRTX.classRTX_FontInfo[29];
+        private static classRTX.classRTX_FontInfo[] cRtxFont = new classRTX.classRTX_FontInfo[(int)enuDefinitionContentType._num];
         private static string strFontFamily = "Ms sans-serif";
         private static int intFontSize = 10;
 

@@ -838,7 +838,7 @@ namespace RenneRa
             Controls.Add(cmbWordType);
             // The 47 entries map list position to the word type byte value, so SelectedIndex can
             // be cast directly to and from the type.
-            for (int i = 0; i < 47; i++)
+            for (int i = 0; i < (int)enuALLETO_WordType._num; i++)
             {
                 enuALLETO_WordType data = (enuALLETO_WordType)(byte)i;
                 cmbWordType.Items.Add(data.ToString());

@@ -394,7 +394,7 @@ namespace RenneRa
             this.cmbWordType = new SPObjects.ComboBox(ref SPContainer);
             // Values 0 to 46 are added in order, so a combo box index equals the enuALLETO_WordType
             // value that cmbWordType_SelectedIndexChanged casts it back to.
-            for (byte i = 0; i < (byte)47; i++)
+            for (byte i = 0; i < (byte)enuALLETO_WordType._num; i++)
             {
                 enuALLETO_WordType b = (enuALLETO_WordType)i;
                 this.cmbWordType.Items.Add(b.ToString());
