@@ -840,7 +840,7 @@ namespace RenneRa
             // be cast directly to and from the type.
             for (int i = 0; i < (int)enuALLETO_WordType._num; i++)
             {
-                enuALLETO_WordType data = (enuALLETO_WordType)(byte)i;
+                enuALLETO_WordType data = (enuALLETO_WordType)i;
                 cmbWordType.Items.Add(data.ToString());
             }
 
@@ -930,7 +930,7 @@ namespace RenneRa
 
                 // Each read refreshes the cached item from the controls, so the returned object
                 // reflects what is on screen and is shared between reads.
-                _cData.eWordType = (enuALLETO_WordType)(byte)cmbWordType.SelectedIndex;
+                _cData.eWordType = (enuALLETO_WordType)cmbWordType.SelectedIndex;
                 _cData.Filename = lbtnFileName.Text;
                 _cData.Valid = chxValidWordInfo.Checked;
                 _cData.Word = lblWord.Text;

@@ -16,7 +16,7 @@ namespace RenneRa
 
         public formTraverseBracketBinTree()
         {
-            this.Controls.Add((Control)pic);
+            this.Controls.Add(pic);
             pic.Dock = DockStyle.Fill;
             this.TopMost = true;
             this.SPContainer = new SPObjects.SPContainer(ref pic, "Traverse Bin Tree");

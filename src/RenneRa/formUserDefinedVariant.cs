@@ -36,7 +36,7 @@ namespace RenneRa
             instance = this;
             this.FormBorderStyle = FormBorderStyle.None;
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-            this.Controls.Add((Control)pic);
+            this.Controls.Add(pic);
             
             // Panels read this shared static container in their constructor and in SetAsHeading,
             // so it must be set before any panel is built.
@@ -44,7 +44,7 @@ namespace RenneRa
                 new SPObjects.SPContainer(  ref pic, 
                                             "UserDefinedVariantsPanels");
             SPContainer.BackColor = Color.Black;
-            this.Controls.Add((Control)this.lbtnOk);
+            this.Controls.Add(this.lbtnOk);
             lbtnOk.Text = "Ok";
             lbtnOk.AutoSize = true;
             lbtnOk.Click += LbtnOk_Click;
@@ -341,7 +341,7 @@ namespace RenneRa
             SPContainer.Building_Start();
             for (int i = 0; i < (int)enuFields._numFields; i++)
             {
-                SPObjects.SPContainer c = (SPObjects.SPContainer)SPContainer;
+                SPObjects.SPContainer c = SPContainer;
                 SPObjects.Textbox t = new SPObjects.Textbox(ref c);
                 this.cEle.lstEle.Add(ref t.cEle);
                 t.Text = ((panelSP_WordInfo.enuFields)i).ToString();
@@ -437,8 +437,8 @@ namespace RenneRa
             // Fields are placed right to left from the Delete button. For example, if Delete.Left
             // = 600, the filename and spelling fields are each 200 wide and the combo box and word
             // type fields are each 100, so spelling starts at 0.
-            lblFilename.Width = txtSpelling.Width = (int)(btnDelete.Left/3);
-            cmbWordType.Width = txtWordType.Width = (int)(lblFilename.Width/2);
+            lblFilename.Width = txtSpelling.Width = btnDelete.Left / 3;
+            cmbWordType.Width = txtWordType.Width = lblFilename.Width / 2;
             lblFilename.Location = new System.Drawing.Point(btnDelete.Left - lblFilename.Width, lblBracket.Bottom);
             cmbWordType.Location = new System.Drawing.Point(lblFilename.Left - cmbWordType.Width, lblFilename.Top);
             txtWordType.Location = new System.Drawing.Point(cmbWordType.Left - txtWordType.Width, lblFilename.Top);
