@@ -60,8 +60,7 @@ namespace Math3
             int intW = Convert.ToInt32(xNode_W.InnerText);
             int intH = Convert.ToInt32(xNode_H.InnerText);
 
-            Rectangle rec = new Rectangle(intX, intY, intW, intH);
-            return rec;
+            return new Rectangle(intX, intY, intW, intH);
         }
     }//class
 }

@@ -25,8 +25,6 @@ namespace Math3
         /// </summary>
         public static bool ImagesAreTheSame(Bitmap firstImage, Bitmap secondImage)
         {
-            bool Results = false;
-
             if (firstImage == null || secondImage == null) return secondImage == firstImage;
 
             MemoryStream ms = new MemoryStream();
@@ -41,16 +39,7 @@ namespace Math3
             secondImage.Save(ms, ImageFormat.Png);
             string secondBitmap = Convert.ToBase64String(ms.ToArray());
 
-            if (firstBitmap.Equals(secondBitmap))
-            {
-                Results = true;
-            }
-            else
-            {
-                Results = false;
-            }
-             
-                return Results;
+            return firstBitmap.Equals(secondBitmap);
         }
 
         /// <summary>
@@ -117,12 +106,7 @@ namespace Math3
         public static Bitmap Get_FlashedBitmap(Bitmap bmp, float fltEffect)
         {
             //Make sure the image being flashed is semi-transparent
-            Image imgOrig = bmp;
-            float fltOpacity = 1.0f - fltEffect;
-            Image imgSemiTMP = SetImageOpacity(imgOrig, fltOpacity);
-            Bitmap fadedBMP = (Bitmap)imgSemiTMP;
-
-            return fadedBMP;
+            return (Bitmap)SetImageOpacity(bmp, 1.0f - fltEffect);
         }
             /// <summary>
             /// Returns a new bitmap the size of image, with alpha scaled by opacity. On any

@@ -182,8 +182,7 @@ namespace ObdeRen
 			{
 				get
 				{
-					classSweepAndPrune.classElement cSweep = cEle;
-					return cMBP.cMap.lstElements.IndexOf(cSweep);
+					return cMBP.cMap.lstElements.IndexOf(cEle);
 				}
 			}
 

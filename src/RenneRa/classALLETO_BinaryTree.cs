@@ -379,7 +379,6 @@ namespace RenneRa
         /// </summary>
         public static Boolean SpellingValid_Set(string strWord , Boolean bolValid)
         {
-            List<classALLETO_LLItem> ret = new List<classALLETO_LLItem>();
             if (strWord.Length == 0) return false;
 
             FS_Init();
@@ -419,7 +418,6 @@ namespace RenneRa
                 }
                 else
                 {
-                    strWord = strWord.Substring(1);
                     cLeaf.Valid = bolValid;
                     classBTLeaf.Write(ref cLeaf);
                     return true;
@@ -453,7 +451,7 @@ namespace RenneRa
                     {
                         cRoot = classBTLeaf.Read(0);
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         return ret;
                     }
@@ -673,7 +671,7 @@ namespace RenneRa
                     semFS_Release();
                     return cRead;
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     semFS_Release();
                     return null;
@@ -701,7 +699,7 @@ namespace RenneRa
                         {
                             cRoot = Read(0);
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
                             return null;
                         }

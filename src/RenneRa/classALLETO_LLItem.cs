@@ -190,7 +190,7 @@ namespace RenneRa
                 cData.eWordType = (enuALLETO_WordType)((byte)formatter.Deserialize(fs));
                 
             }
-            catch (Exception ex)
+            catch (Exception)
             { }
             semFS.Release();
             return cData;

@@ -100,7 +100,6 @@ namespace RenneRa
                 rtx.SelectionColor = cRTXFont.clrFore;
                 rtx.SelectionBackColor = cRTXFont.clrBack;
                 rtx.SelectionCharOffset = cRTXFont.SelectionCharOffset;
-                string strSel = rtx.SelectedText;
                 enuDefinitionContentType eDefCT = (enuDefinitionContentType)cRTXFont.Tag;
                 // Punctuation after the first entry keeps the paragraph indent already in place,
                 // so a trailing comma cannot reset the indent of the word it follows.
@@ -242,8 +241,7 @@ namespace RenneRa
             // character (the quote closing the title), leaving only the title value. This holds
             // only when strTip has exactly that layout.
             strToolTip = strToolTip.Substring(0, strToolTip.Length - " class=\"alleto tip\">".Length - strVisibleText.Length - "</span>".Length - 1);
-            classTip Tip = new classTip(strVisibleText, strToolTip);
-            return Tip;
+            return new classTip(strVisibleText, strToolTip);
         }
         private classTip(string VisibleText, string PopUpText)
         {
@@ -254,26 +252,25 @@ namespace RenneRa
 
             // Left/Right link the pop-up text tree and Left_Visible/Right_Visible the visible text
             // tree.
-            classTip cTip = this;
             //build the binary tree of pop-up text
             if (BT_PopUpKey_Root == null)
             {
-                BT_PopUpKey_Root = cTip;
+                BT_PopUpKey_Root = this;
                 // lstTips lists a tip once, when the first of the two trees takes it.
-                lstTips.Add(cTip);
+                lstTips.Add(this);
             }
             else
             {
                 classTip cTip_CompareTo = BT_PopUpKey_Root;
                 while (true)
                 {
-                    int intStrCompare = string.Compare(cTip.PopUpText, cTip_CompareTo.PopUpText);
+                    int intStrCompare = string.Compare(this.PopUpText, cTip_CompareTo.PopUpText);
                     if (intStrCompare > 0)
                     {
                         if (cTip_CompareTo.Right == null)
                         {
-                            cTip_CompareTo.Right = cTip;
-                            lstTips.Add(cTip);
+                            cTip_CompareTo.Right = this;
+                            lstTips.Add(this);
                             break;
                         }
                         else
@@ -283,8 +280,8 @@ namespace RenneRa
                     {
                         if (cTip_CompareTo.Left == null)
                         {
-                            cTip_CompareTo.Left = cTip;
-                            lstTips.Add(cTip);
+                            cTip_CompareTo.Left = this;
+                            lstTips.Add(this);
                             break;
                         }
                         else
@@ -295,25 +292,24 @@ namespace RenneRa
                 }
             }
 
-            classTip cTip2 = this;
             //build the binary tree of visible text
             if (BT_VisibleKey_Root == null)
             {
-                BT_VisibleKey_Root = cTip2;
-                if (!lstTips.Contains(cTip2)) lstTips.Add(cTip2);
+                BT_VisibleKey_Root = this;
+                if (!lstTips.Contains(this)) lstTips.Add(this);
             }
             else
             {
                     classTip cTip_CompareTo = BT_VisibleKey_Root;
                     while (true)
                     {
-                        int intStrCompare = string.Compare(cTip2.VisibleText, cTip_CompareTo.VisibleText);
+                        int intStrCompare = string.Compare(this.VisibleText, cTip_CompareTo.VisibleText);
                         if (intStrCompare > 0)
                         {
                             if (cTip_CompareTo.Right_Visible == null)
                             {
-                                cTip_CompareTo.Right_Visible = cTip2;
-                                if (!lstTips.Contains(cTip2)) lstTips.Add(cTip2);
+                                cTip_CompareTo.Right_Visible = this;
+                                if (!lstTips.Contains(this)) lstTips.Add(this);
                                 break;
                             }
                             else
@@ -323,8 +319,8 @@ namespace RenneRa
                         {
                             if (cTip_CompareTo.Left_Visible == null)
                             {
-                                cTip_CompareTo.Left_Visible = cTip2;
-                                if (!lstTips.Contains(cTip2)) lstTips.Add(cTip2);
+                                cTip_CompareTo.Left_Visible = this;
+                                if (!lstTips.Contains(this)) lstTips.Add(this);
                                 break;
                             }
                             else
@@ -467,8 +463,7 @@ namespace RenneRa
         /// </summary>
         public classALLETO_AppendWordInfo Copy()
         {
-            classALLETO_AppendWordInfo cALLETO_AW_INfo = new classALLETO_AppendWordInfo(strSpelling, strWordType, strHeadWord, strBracket);
-            return cALLETO_AW_INfo;
+            return new classALLETO_AppendWordInfo(strSpelling, strWordType, strHeadWord, strBracket);
         }
     }
 

@@ -180,9 +180,7 @@ namespace RenneRa
                 Directory.CreateDirectory(formRenneRa.IOMap(strDirectory_Source));
 
             List<string> lstDir = Directory.GetDirectories(formRenneRa.IOMap(strDirectory_Source)).ToList();
-            IEnumerable<string> sortedDirectories = lstDir.OrderBy(num => num, new Compare_Alphabetical());
-
-            lstDir = sortedDirectories.ToList();
+            lstDir = lstDir.OrderBy(strDirectory => strDirectory, new Compare_Alphabetical()).ToList();
             var lstFiles = new List<string>();
 
             while (lstDir.Count > 0)

@@ -739,11 +739,6 @@ namespace RenneRa
             rtx.Location = new Point(this.Width - rtx.Width - dmWidthOfControllWidth, 0);
 
 
-            //  Word info panels
-            int intPanelHeadOffset = 20;
-            int intPanelSelection = (intPanelHeadOffset - 15) / 2;
-
-
             //  Headers
             lblWordInfo_Valid.Top = lblWordInfo_WordType.Top = chxShowDeleteTypes.Bottom;
             lblWordInfo_Spelling.Top = lblWordInfo_Filename.Top = lblWordInfo_Valid.Top;
@@ -840,8 +835,7 @@ namespace RenneRa
             // be cast directly to and from the type.
             for (int i = 0; i < (int)enuALLETO_WordType._num; i++)
             {
-                enuALLETO_WordType data = (enuALLETO_WordType)i;
-                cmbWordType.Items.Add(data.ToString());
+                cmbWordType.Items.Add(((enuALLETO_WordType)i).ToString());
             }
 
             cmbWordType.SelectedIndex = (byte)cData.eWordType;

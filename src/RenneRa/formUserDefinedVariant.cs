@@ -104,10 +104,9 @@ namespace RenneRa
                 // The rich-text file is found by replacing "HTML" with "RTF" in the source
                 // directory and adding the first entry's headword plus ".rtf". If the file is
                 // missing, the box keeps its earlier content.
-                string strTempDirectory = formRenneRa.strDirectory_Source;
                 string strWord = c.strHeadWord;
                 string strFilename = formRenneRa.getDirectory
-                                        (strTempDirectory.Replace("HTML", "RTF"), strWord)
+                                        (formRenneRa.strDirectory_Source.Replace("HTML", "RTF"), strWord)
                                         + strWord + ".rtf";
                 if (File.Exists(formRenneRa.IOMap(strFilename)))
                 {
@@ -396,8 +395,7 @@ namespace RenneRa
             // value that cmbWordType_SelectedIndexChanged casts it back to.
             for (byte i = 0; i < (byte)enuALLETO_WordType._num; i++)
             {
-                enuALLETO_WordType b = (enuALLETO_WordType)i;
-                this.cmbWordType.Items.Add(b.ToString());
+                this.cmbWordType.Items.Add(((enuALLETO_WordType)i).ToString());
             }
             this.cmbWordType.SelectedIndexChanged = new EventHandler(cmbWordType_SelectedIndexChanged);
 
@@ -421,12 +419,6 @@ namespace RenneRa
             // call.
             if (bolIgnoreSizeChange) return;
             bolIgnoreSizeChange = true;
-            int intX1 = 0;
-            int intX2 = (int)(SPContainer.pic.Width / 4D);
-            int intX3 = (int)((2 * SPContainer.pic.Width) / 4D);
-            int intX4 = (int)((3 * SPContainer.pic.Width) / 4D);
-            int intX5 = (int)((4 * SPContainer.pic.Width) / 4D);
-            int intX6 = SPContainer.pic.Width;
             int intHeight = 25;
             this.lblBracket.Location = new System.Drawing.Point(0, 0);
             this.lblBracket.Size = new System.Drawing.Size(Width, intHeight);
