@@ -29,7 +29,7 @@ namespace RenneRa
         private void Rtx_Preview_KeyDown(object sender, KeyEventArgs e) {
             switch (e.KeyData) {
                 case Keys.Escape:
-                    formBinSearchResults_.instance.Hide();
+                    formBinSearchResults.instance.Hide();
                     break;
             }
         }

@@ -112,9 +112,9 @@ namespace RenneRa
 
         private void LbtnSearch_Click(object sender, EventArgs e)
         {
-            if (formBinSearchResults_.instance == null || formBinSearchResults_.instance.IsDisposed) new formBinSearchResults_();
-            formBinSearchResults_.instance.Show();
-            formBinSearchResults_.instance.BringToFront();
+            if (formBinSearchResults.instance == null || formBinSearchResults.instance.IsDisposed) new formBinSearchResults();
+            formBinSearchResults.instance.Show();
+            formBinSearchResults.instance.BringToFront();
         }
 
         //  --------------------------------------------------

@@ -21,7 +21,7 @@ namespace RenneRa.Tests
                 UI.Click(UI.Get<classLabelButton>(main, "lbtnBracketTree"));
                 Assert.Contains(Application.OpenForms.OfType<formTraverseBracketBinTree>(), f => f.Visible);
                 UI.Click(UI.Get<classLabelButton>(main, "lbtnSearch"));
-                Assert.True(formBinSearchResults_.instance.Visible);
+                Assert.True(formBinSearchResults.instance.Visible);
                 UI.Click(UI.Get<classLabelButton>(main, "lbtnHTML_to_RTF"));
                 Assert.True(formFeedback.instance.Visible);
                 UI.Pump(() => !main.bckALLETO.IsBusy);

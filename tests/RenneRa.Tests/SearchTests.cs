@@ -28,7 +28,7 @@ namespace RenneRa.Tests
                 UI.Write("c:/Focloir_Gaeilge_Bearla/English/letterh/hen.txt", "\"hen\" \"Hen\" \"a bird\"");
                 formRenneRa main = UI.Start();
                 UI.Click(UI.Get<classLabelButton>(main, "lbtnSearch"));
-                formBinSearchResults_ frm = formBinSearchResults_.instance;
+                formBinSearchResults frm = formBinSearchResults.instance;
                 frm.txtSearch.Text = "Domestic ANIMAL";
                 UI.Key(frm.txtSearch, Keys.Return);
                 Assert.Equal(new object[] { "Cat", "Dog" }, frm.lbxResults.Items.Cast<object>().ToArray());

@@ -79,7 +79,7 @@ namespace RenneRa.Tests
             SetStatic(typeof(formEagarthoirFoclora), "strFormatFilename", Dir + @"\EagarthoirFoclora.format");
             ForgetEditor();
             panelSP_WordInfo.lstPanels.Clear();
-            SetStatic(typeof(formBinSearchResults_), "cDictionary", null);
+            SetStatic(typeof(formBinSearchResults), "cDictionary", null);
             classALLETO_BinaryTree.ShowDeletedWords = false;
             formRenneRa.lstAppendWordsInfo = new System.Collections.Generic.List<classALLETO_AppendWordInfo>();
         }

@@ -9,9 +9,9 @@ namespace RenneRa
     /// Searches the English entry files: Enter in the text box lists, by heading, the files that
     /// hold every one of the words typed; choosing one shows it in formPreview.
     /// </summary>
-    public class formBinSearchResults_ : Form
+    public class formBinSearchResults : Form
     {
-        public static formBinSearchResults_ instance;
+        public static formBinSearchResults instance;
         public static string strDirectory_English { get { return classALLETO_LLItem.WorkingDirectory + "English\\"; } }
 
         private static classBinTrees.classDictionary cDictionary = null;
@@ -21,7 +21,7 @@ namespace RenneRa
         private List<class_LL_Record> lstResults = new List<class_LL_Record>();
         private List<string> lstWords = new List<string>();
 
-        public formBinSearchResults_()
+        public formBinSearchResults()
         {
             instance = this;
             Text = "Search";
