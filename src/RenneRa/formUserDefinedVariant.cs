@@ -94,17 +94,17 @@ namespace RenneRa
             if (bolActivated) return;
             bolActivated = true;
             SPContainer.lstElements.Clear();
-            bool bolTimeBuildingInProgress = SPContainer.BuildingInProgress;
+            bool bolBuildingInProgressAtStart = SPContainer.BuildingInProgress;
             
               panelSP_WordInfo.lstPanels_Clear();
             instance.Panels_Build();
             if (formUserDefinedVariant.lstAppendWordsInfo.Count > 0)
             {
-                classALLETO_AppendWordInfo c = formUserDefinedVariant.lstAppendWordsInfo[0];
+                classALLETO_AppendWordInfo cWordInfo = formUserDefinedVariant.lstAppendWordsInfo[0];
                 // The rich-text file is found by replacing "HTML" with "RTF" in the source
                 // directory and adding the first entry's headword plus ".rtf". If the file is
                 // missing, the box keeps its earlier content.
-                string strWord = c.strHeadWord;
+                string strWord = cWordInfo.strHeadWord;
                 string strFilename = formRenneRa.getDirectory
                                         (formRenneRa.strDirectory_Source.Replace("HTML", "RTF"), strWord)
                                         + strWord + ".rtf";
@@ -119,7 +119,7 @@ namespace RenneRa
             } // if (formUserDefinedVariant.lstAppendWordsInfo.Count > 0)
             placeObjects();
 
-            if (!bolTimeBuildingInProgress) SPContainer.Building_Complete();
+            if (!bolBuildingInProgressAtStart) SPContainer.Building_Complete();
             this.BringToFront();
             this.Refresh();
         } // private void FormUserDefinedVariant_Activated(Object sender, EventArgs e)
@@ -149,12 +149,12 @@ namespace RenneRa
             System.Drawing.Point p = new Point();
             for (int idx = 0; idx < panelSP_WordInfo.lstPanels.Count; idx++)
             {
-                panelSP_WordInfo pxx = panelSP_WordInfo.lstPanels[idx];
-                pxx.Width = pic.Width;
-                pxx.Location = p;
+                panelSP_WordInfo pnl = panelSP_WordInfo.lstPanels[idx];
+                pnl.Width = pic.Width;
+                pnl.Location = p;
                 // Panels are stacked with a 4-pixel gap. For example, three panels of height 50
                 // end at Y = 162.
-                p.Y += (pxx.Height + intInitialTop);
+                p.Y += (pnl.Height + intInitialTop);
             } // for (int idx = 0; idx < panelSP_WordInfo.lstPanels.Count; idx++)
             // The scroll area is never shorter than the visible picture. With a 700-high picture,
             // Y = 162 becomes 700.
@@ -196,9 +196,9 @@ namespace RenneRa
             // sort to A1, A2, B1, B2, and A1 and B1 are kept.
             while (lstAppendWordsInfo.Count > 0)
             {
-                classALLETO_AppendWordInfo aw = lstAppendWordsInfo[0];
-                lstClearedOfExcess.Add(aw);
-                while ((lstAppendWordsInfo.Count > 0) && (string.Compare(lstAppendWordsInfo[0].strBracket, aw.strBracket) == 0)) lstAppendWordsInfo.RemoveAt(0);
+                classALLETO_AppendWordInfo cWordInfo = lstAppendWordsInfo[0];
+                lstClearedOfExcess.Add(cWordInfo);
+                while ((lstAppendWordsInfo.Count > 0) && (string.Compare(lstAppendWordsInfo[0].strBracket, cWordInfo.strBracket) == 0)) lstAppendWordsInfo.RemoveAt(0);
             } // while (lstAppendWordsInfo.Count > 0)
             formRenneRa.lstAppendWordsInfo = lstClearedOfExcess;
 
@@ -259,15 +259,15 @@ namespace RenneRa
         public void Panels_Build()
         {
             panelSP_WordInfo.lstPanels_Clear();
-            panelSP_WordInfo fp
+            panelSP_WordInfo pnlHeading
                 = new panelSP_WordInfo(ref SPContainer);
-             fp.SetAsHeading();
+             pnlHeading.SetAsHeading();
              for (int i = 0; i < lstAppendWordsInfo.Count; i++)
             {
-                classALLETO_AppendWordInfo ai = lstAppendWordsInfo[i];
+                classALLETO_AppendWordInfo cWordInfo = lstAppendWordsInfo[i];
                 panelSP_WordInfo p
                 = new panelSP_WordInfo(ref SPContainer);
-                p.cAppendWordInfo = ai;
+                p.cAppendWordInfo = cWordInfo;
             } // for (int i = 0; i < formUserDefinedVariant.lstAppendWordsInfo.Count; i++)
         } // public void Panels_Build()
 
@@ -537,13 +537,13 @@ namespace RenneRa
             int intIDXinAppendedWordlist = formUserDefinedVariant.lstAppendWordsInfo.IndexOf(cAppendWordInfo);
             // Saves the current edits first so that the copy includes them.
             this.setWordInfo();
-            classALLETO_AppendWordInfo temp = cAppendWordInfo.Copy();
+            classALLETO_AppendWordInfo cCopy = cAppendWordInfo.Copy();
             // The copy goes into the list just before the original.
-            formUserDefinedVariant.lstAppendWordsInfo.Insert(intIDXinAppendedWordlist, temp);
-            bool  bolTimeBuildingInProcess = SPContainer.BuildingInProgress;
+            formUserDefinedVariant.lstAppendWordsInfo.Insert(intIDXinAppendedWordlist, cCopy);
+            bool  bolBuildingInProgressAtStart = SPContainer.BuildingInProgress;
             SPContainer.Building_Start();
             panelSP_WordInfo p = new panelSP_WordInfo(ref SPContainer);
-            p.cAppendWordInfo = temp;
+            p.cAppendWordInfo = cCopy;
             int idx = lstPanels.IndexOf(this);
             // The constructor appended the new panel to the end of lstPanels. It is moved so that
             // it sits directly above this panel, matching the entry list.
@@ -551,7 +551,7 @@ namespace RenneRa
             lstPanels.Insert(idx, p);
             formUserDefinedVariant.Panels_Position();
             SPContainer.cEleFocused = cEle;
-            if (!bolTimeBuildingInProcess) SPContainer.Building_Complete();
+            if (!bolBuildingInProgressAtStart) SPContainer.Building_Complete();
         } // private void btnCopy_Click(object sender, EventArgs e)
 
         /// <summary>
