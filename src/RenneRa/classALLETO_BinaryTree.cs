@@ -593,7 +593,7 @@ namespace RenneRa
 
         public static List<classTraversalResult> lstWordListResults = new List<classTraversalResult>();
 
-        private static int intBuildWordList_AlhpaNumeric_Rank = 0;
+        private static int intBuildWordList_AlphaNumeric_Rank = 0;
 
         public static long Traverse_NumSteps = 0;
 

@@ -39,10 +39,10 @@ namespace RenneRa
             chxShowDeletedWords.Checked = classALLETO_BinaryTree.ShowDeletedWords;
             chxShowDeletedWords.CheckedChanged += chxShowDeletedWords_CheckedChanged;
 
-            Controls.Add(chxShowDeleteTypes);
-            chxShowDeleteTypes.Text = "Show Deleted Types";
-            chxShowDeleteTypes.Checked = classALLETO_LLItem.ShowDeletedTypes;
-            chxShowDeleteTypes.CheckedChanged += ChxShowDeleteTypes_CheckedChanged;
+            Controls.Add(chxShowDeletedTypes);
+            chxShowDeletedTypes.Text = "Show Deleted Types";
+            chxShowDeletedTypes.Checked = classALLETO_LLItem.ShowDeletedTypes;
+            chxShowDeletedTypes.CheckedChanged += ChxShowDeletedTypes_CheckedChanged;
 
             Controls.Add(lblWordInfo_Filename);
             lblWordInfo_Filename.AutoSize = true;
@@ -146,9 +146,9 @@ namespace RenneRa
             WordTypeInfo_Display();
         }
 
-        private void ChxShowDeleteTypes_CheckedChanged(object sender, EventArgs e)
+        private void ChxShowDeletedTypes_CheckedChanged(object sender, EventArgs e)
         {
-            classALLETO_LLItem.ShowDeletedTypes = chxShowDeleteTypes.Checked;
+            classALLETO_LLItem.ShowDeletedTypes = chxShowDeletedTypes.Checked;
             WordList_Set(txtSpelling.Text);
         }
 
@@ -471,13 +471,13 @@ namespace RenneRa
 
                 // Only the first match, i == 0, loads the page. If that match is a deleted type
                 // and deleted types are hidden, no page loads.
-                if (data.Valid || chxShowDeleteTypes.Checked)
+                if (data.Valid || chxShowDeletedTypes.Checked)
                 {
                     panel_WordInfo pnlWord = panel_WordInfo.get(data);
                     Controls.Add(pnlWord);
                     // The width is set once before Location so the panel's own layout runs, then
                     // set again to the page width.
-                    pnlWord.Width = chxShowDeleteTypes.Width;
+                    pnlWord.Width = chxShowDeletedTypes.Width;
                     pnlWord.Location = pntAnchor;
                     pntAnchor.Y = pnlWord.Bottom;
                     pnlWord.Show();
@@ -592,7 +592,7 @@ namespace RenneRa
 
         CheckBox chxSpellingValid = new CheckBox();
         CheckBox chxShowDeletedWords = new CheckBox();
-        CheckBox chxShowDeleteTypes = new CheckBox();
+        CheckBox chxShowDeletedTypes = new CheckBox();
 
         System.Windows.Forms.Label lblWordInfo_Filename = new System.Windows.Forms.Label();
         System.Windows.Forms.Label lblWordInfo_Spelling = new System.Windows.Forms.Label();
@@ -714,7 +714,7 @@ namespace RenneRa
         private void placeObjects()
         {
             //  panel adjustments
-            int dmWidthOfControllWidth = 20;
+            int dmRightMargin = 20;
 
             //  left hand list box
             pic.Location = new Point(txtSpelling.Left, txtSpelling.Bottom);
@@ -735,12 +735,12 @@ namespace RenneRa
             chxSpellingValid.Location = new Point(txtSpelling.Width - chxSpellingValid.Width - intOffset, intOffset);
 
             //  right hand rich text box
-            rtx.Size = new Size((this.Width - dmWidthOfControllWidth - pic.Right) / 2, this.Height - rtx.Top - 45);
-            rtx.Location = new Point(this.Width - rtx.Width - dmWidthOfControllWidth, 0);
+            rtx.Size = new Size((this.Width - dmRightMargin - pic.Right) / 2, this.Height - rtx.Top - 45);
+            rtx.Location = new Point(this.Width - rtx.Width - dmRightMargin, 0);
 
 
             //  Headers
-            lblWordInfo_Valid.Top = lblWordInfo_WordType.Top = chxShowDeleteTypes.Bottom;
+            lblWordInfo_Valid.Top = lblWordInfo_WordType.Top = chxShowDeletedTypes.Bottom;
             lblWordInfo_Spelling.Top = lblWordInfo_Filename.Top = lblWordInfo_Valid.Top;
 
             for (int i = 0; i < panel_WordInfo.lstPanels_OnScreen.Count; i++)
@@ -764,8 +764,8 @@ namespace RenneRa
                 lblWordInfo_Filename.Left = txtSpelling.Right + pnlWordInfo.lbtnFileName.Left;                
             }
 
-            chxShowDeleteTypes.Location = new Point(txtSpelling.Right, chxShowDeletedWords.Top);
-            chxShowDeleteTypes.Width = rtx.Left - chxShowDeleteTypes.Left;
+            chxShowDeletedTypes.Location = new Point(txtSpelling.Right, chxShowDeletedWords.Top);
+            chxShowDeletedTypes.Width = rtx.Left - chxShowDeletedTypes.Left;
 
             txtSpelling.BringToFront();
             chxSpellingValid.BringToFront();
