@@ -139,10 +139,8 @@ namespace Math3 {
             using (Graphics g = Graphics.FromImage(bmpEdges)) {
                 g.FillRectangle(brTransparent, new RectangleF(0, 0, szOutput.Width, szOutput.Height));
                 for (int i = 0; i < 4; i++) {
-                    int ix = i;
-                    int iy = (i + 1) % 4;
                     // Draws the four edges as a closed outline: 0-1, 1-2, 2-3, 3-0.
-                    g.DrawLine(Pens.Black, lstOriginalRotated_FromCenter[ix], lstOriginalRotated_FromCenter[iy]);
+                    g.DrawLine(Pens.Black, lstOriginalRotated_FromCenter[i], lstOriginalRotated_FromCenter[(i + 1) % 4]);
                 }
             }
             // Seeded on a corner, so it collects the outline pixels connected to that corner.

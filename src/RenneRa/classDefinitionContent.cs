@@ -357,16 +357,14 @@ namespace RenneRa
             if (System.IO.File.Exists(formRenneRa.IOMap(Tip_ListFilename)))
             {
                 string strTips = System.IO.File.ReadAllText(Tip_ListFilename);
-                char[] chrDelimiter = { chrDelimiter_Tip };
-
-                string[] strTip = strTips.Split(chrDelimiter);
-                foreach (string strTip2 in strTip)
+                string[] strLines = strTips.Split(chrDelimiter_Tip);
+                foreach (string strLine in strLines)
                 {
                     // Split on '\n' leaves an empty last piece after the final separator written
                     // by Save; that piece is skipped here.
-                    if (strTip2.Length > 0)
+                    if (strLine.Length > 0)
                     {
-                        string[] strField = strTip2.Split(new char[] { chrDelimiter_Field });
+                        string[] strField = strLine.Split(chrDelimiter_Field);
                         // A line with no '|' or with more than one is rejected, so pop-up text
                         // holding '|' does not survive a save and reload.
                         if (strField.Length == 2)

@@ -74,16 +74,16 @@ namespace RenneRa
                     while (iIndex >= 0) {
                         // A match is bolded only as a whole word: the characters on either side
                         // must not be letters, so "cat" inside "concat" stays plain.
-                        bool bolRule1 = true;
+                        bool bolWholeWord = true;
                         if (iIndex > 0) {
                             char before = ToSearch.Text[iIndex - 1];
-                            if (StringLibrary.classStringLibrary.isAlpha(before)) bolRule1 = false;
+                            if (StringLibrary.classStringLibrary.isAlpha(before)) bolWholeWord = false;
                         }
                         if (iIndex + strWord.Length < ToSearch.Text.Length) {
                             char after = ToSearch.Text[iIndex + strWord.Length];
-                            if (StringLibrary.classStringLibrary.isAlpha(after)) bolRule1 = false;
+                            if (StringLibrary.classStringLibrary.isAlpha(after)) bolWholeWord = false;
                         }
-                        if (bolRule1) {
+                        if (bolWholeWord) {
                             rtx_Preview.Select(iIndex, strWord.Length);
                             rtx_Preview.SelectionFont = font_matched;
                         }
