@@ -174,7 +174,6 @@ namespace RenneRa
                 classBTLeaf.Write(ref cRoot);
             }
             classBTLeaf cLeaf = cRoot;
-            string strWordAccented = strWord;
 
             while (true)
             {
@@ -195,7 +194,7 @@ namespace RenneRa
                         cLeaf.Left = classBTLeaf.BinTree_NextAddress;
                         classBTLeaf.Write(ref cLeaf);
                         classBTLeaf cAdd = new classBTLeaf();
-                        cAdd.key = strWordAccented;
+                        cAdd.key = strWord;
                         classBTLeaf.Append(ref cAdd);
                         Insert_LL(ref cAdd, ref cLeaf);
                         cLeaf = cAdd;
@@ -215,7 +214,7 @@ namespace RenneRa
                         cLeaf.Right = classBTLeaf.BinTree_NextAddress;
                         classBTLeaf.Write(ref cLeaf);
                         classBTLeaf cAdd = new classBTLeaf();
-                        cAdd.key = strWordAccented;
+                        cAdd.key = strWord;
                         classBTLeaf.Append(ref cAdd);
                         Insert_LL(ref cAdd, ref cLeaf);
                         cLeaf = cAdd;

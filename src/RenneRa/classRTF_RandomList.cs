@@ -185,7 +185,7 @@ namespace RenneRa
 
             while (lstDir.Count > 0)
             {
-                lstFiles.AddRange(Directory.GetFiles(lstDir[0]).ToList());
+                lstFiles.AddRange(Directory.GetFiles(lstDir[0]));
                 lstDir.RemoveAt(0);
             }
 

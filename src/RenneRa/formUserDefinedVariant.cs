@@ -340,8 +340,7 @@ namespace RenneRa
             SPContainer.Building_Start();
             for (int i = 0; i < (int)enuFields._numFields; i++)
             {
-                SPObjects.SPContainer c = SPContainer;
-                SPObjects.Textbox t = new SPObjects.Textbox(ref c);
+                SPObjects.Textbox t = new SPObjects.Textbox(ref SPContainer);
                 this.cEle.lstEle.Add(ref t.cEle);
                 t.Text = ((panelSP_WordInfo.enuFields)i).ToString();
                 t.Font = panelSP_WordInfo.fnt;
